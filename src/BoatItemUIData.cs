@@ -54,7 +54,7 @@ public class BoatItemUIData : MonoBehaviour
         owned_frame_color_ = item_icon_frame_.color;
         string selected_sprite_name_ = string.Empty;
         string unselected_sprite_name_ = string.Empty;
-        JsonDataMgr.inst_.get_boat_select_sprite_name(_skin_id, out selected_sprite_name_, out unselected_sprite_name_);
+        JsonDataMgr.inst_.get_boat_select_sprite_name(_skin_id, ref selected_sprite_name_, ref unselected_sprite_name_);
         selected_sprite_ = ObjectMgr.inst_.map_item_icon_[selected_sprite_name_];
         unselected_sprite_ = ObjectMgr.inst_.map_item_icon_[unselected_sprite_name_];
         // Ids above 3000 get the special name color when the entry is unselected.
@@ -105,7 +105,7 @@ public class BoatItemUIData : MonoBehaviour
         float bounce_dist = 0.0f;
         float bounce_speed_ratio = 0.0f;
         string boat_tail_path = string.Empty;
-        if (false == JsonDataMgr.inst_.get_boat_skin_data(skin_id_, out boat_tail_path, out boat_scale, out bounce_ratio, out bounce_dist, out bounce_speed_ratio))
+        if (false == JsonDataMgr.inst_.get_boat_skin_data(skin_id_, ref boat_tail_path, ref boat_scale, ref bounce_ratio, ref bounce_dist, ref bounce_speed_ratio))
         {
             Debug.LogErrorFormat("Skin Data Not Found!! - ID:{0}", skin_id_);
             return;
