@@ -48,7 +48,12 @@ namespace UnityEngine
 				{
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				}
-				if (null != type.TypeInitializer) type.TypeInitializer.Invoke(null, null);
+				if (null == type.TypeInitializer) continue;
+				var rerun = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				var il = rerun.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, type.TypeInitializer);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				((Action)rerun.CreateDelegate(typeof(Action)))();
 			}
 		}
 

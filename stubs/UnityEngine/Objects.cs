@@ -77,6 +77,12 @@ namespace UnityEngine
 			foreach (var c in components_) if (c is T) return (T)(object)c;
 			return default(T);
 		}
+		public T[] GetComponents<T>()
+		{
+			var list = new List<T>();
+			foreach (var c in components_) if (c is T) list.Add((T)(object)c);
+			return list.ToArray();
+		}
 		public Component GetComponent(Type _type)
 		{
 			foreach (var c in components_) if (_type.IsInstanceOfType(c)) return c;
