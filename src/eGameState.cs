@@ -1,0 +1,12 @@
+public enum eGameState
+{
+	kError = -1,
+	kLoading,
+	kReady,
+	kStart,
+	kPlay,
+	kInputEnd,
+	kResultWin,
+	kResultLose,
+	kResetPlay,
+}

@@ -1,0 +1,7 @@
+public enum eRPSType
+{
+	kScissors,
+	kRock,
+	kPaper,
+	kError,
+}
