@@ -123,7 +123,10 @@ public static class Player
 			});
 		}
 
-		add_child(field<GameObject>(ui, "in_game_group_"), "pause_btn", typeof(Button));
+		// The in-game group holds the pause button and the gear gauge, so hiding it stops the gauge.
+		var in_game_group = field<GameObject>(ui, "in_game_group_");
+		add_child(in_game_group, "pause_btn", typeof(Button));
+		field<BoatGearUI>(ui, "gear_ui_").transform.SetParent(in_game_group.transform);
 
 		var spin = field<SpinPopup>(ui, "spin_dlg_");
 		var turner = spin.gameObject.AddComponent<WheelTurner>();
@@ -221,14 +224,18 @@ public static class Player
 	}
 
 	/// <summary>
-	/// A button: the public method of the component, the active one where there is one.
+	/// A button: the public method of the component, the active one where there is one;
+	/// Type[N] names the N-th active one of a list (rows of the boat list, say).
 	/// </summary>
 	static void press(string _target, string[] _args)
 	{
 		var parts = _target.Split('.');
-		var all = Engine.all_objects(true).SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == parts[0]).ToList();
-		var comp = all.FirstOrDefault(c => c.gameObject.activeInHierarchy) ?? all.FirstOrDefault();
-		if (null == comp) throw new Exception("No " + parts[0] + " in the scene");
+		var name = parts[0].Split('[');
+		int index = name.Length > 1 ? int.Parse(name[1].TrimEnd(']')) : 0;
+		var all = Engine.all_objects(true).SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == name[0]).ToList();
+		var active = all.Where(c => c.gameObject.activeInHierarchy).ToList();
+		var comp = active.Count > index ? active[index] : (name.Length > 1 ? null : all.FirstOrDefault());
+		if (null == comp) throw new Exception("No " + parts[0] + " on screen");
 		var method = comp.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.First(m => m.Name == parts[1] && m.GetParameters().Length >= _args.Length);
 		var ps = method.GetParameters();

@@ -28,6 +28,8 @@ namespace UnityEngine.UI
 	public class Toggle : Selectable
 	{
 		public bool isOn;
+		/// <summary>A click on the toggle flips it.</summary>
+		public void OnPointerClick(EventSystems.BaseEventData _data = null) { isOn = !isOn; }
 	}
 }
 
