@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game the way the player does, each test in its own temporary save folder.
+/// </summary>
+public static class Play
+{
+	public static string data_;
+	static StringWriter log_;
+
+	/// <summary>Launches (a relaunch keeps the saves of the same folder) and waits for the lobby.</summary>
+	public static void launch(bool _keep_saves = false)
+	{
+		if (!_keep_saves || null == data_) data_ = Path.Combine(Path.GetTempPath(), "boat_test_" + Guid.NewGuid().ToString("N"));
+		log_ = new StringWriter();
+		Console.SetOut(log_);
+		Player.launch(data_);
+		cmd("wait 12");
+	}
+
+	/// <summary>Player commands; a script exception fails the test.</summary>
+	public static void cmd(params string[] _lines)
+	{
+		foreach (var line in _lines)
+		{
+			Player.command(line);
+			Assert.Empty(Engine.exceptions_);
+			Assert.DoesNotContain("Command failed", log_.ToString());
+		}
+	}
+
+	public static string log { get { return log_.ToString(); } }
+	public static string screen { get { return string.Join("\n", Player.screen()); } }
+	public static T find<T>() where T : Component { return Engine.all_objects(true).Select(go => go.GetComponent<T>()).First(c => null != c); }
+
+	/// <summary>The first game's tutorial, played to its result.</summary>
+	public static void tutorial()
+	{
+		cmd("press InGameUIMgr.on_btn_start_play", "wait 4", "tap", "wait 5", "tap", "wait 5", "tap", "wait 6", "drag 0 100", "wait 20");
+	}
+
+	/// <summary>A round of well-timed taps for the given number of gears, waited to its result.</summary>
+	public static void round(int _gears)
+	{
+		cmd("press InGameUIMgr.on_btn_start_play", "wait 3", "tap");
+		var waits = new[] { "wait 3.8", "wait 3.4", "wait 3.1", "wait 2.9", "wait 2.7" };
+		for (int i = 1; i < _gears; ++i) cmd(waits[i - 1], "tap");
+		cmd("wait 30");
+	}
+}
