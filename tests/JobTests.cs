@@ -1,10 +1,19 @@
-using System.IO;
+using System;
+using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>One test a job, through the player's scenes, frames and commands.</summary>
+/// <summary>
+/// One test a job, through the player's scenes, frames and commands. The Util helpers (job 18)
+/// are RuleTests' gold formats and rock-paper-scissors tests.
+/// </summary>
 public class JobTests
 {
+	static UserInfo user { get { return JsonDataMgr.inst_.user_; } }
+	static GameSaveInfo game { get { return JsonDataMgr.inst_.game_; } }
+	static InGameUIMgr ui { get { return InGameUIMgr.inst_; } }
+
 	[Fact]
 	public void launch_reaches_the_lobby_with_config_analytics_and_ads()
 	{
@@ -14,8 +23,339 @@ public class JobTests
 		Assert.Contains("[Ads] banner loaded", Play.log);
 		Assert.Contains("InGameUIMgr/top_/txt_lv_up_dist_: 700M", Play.screen);
 		Assert.Contains("InGameUIMgr/btn_start_/label: Start", Play.screen);
-		Assert.False(SceneManagement_loaded("logo_intro"));
+		Assert.False(SceneManager.GetSceneByName("logo_intro").isLoaded);
+		Assert.Equal(eGameState.kReady, InGameMgr.inst_.game_state);
 	}
 
-	static bool SceneManagement_loaded(string _name) { return UnityEngine.SceneManagement.SceneManager.GetSceneByName(_name).isLoaded; }
+	[Fact]
+	public void first_game_is_the_tutorial_with_frozen_taps_forced_balance_and_skip()
+	{
+		Play.lobby();
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 4");
+		Assert.NotNull(Tutorial.inst_);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Contains("gear_guide/txt_crazy_: CRAZY", Play.screen);
+		Play.cmd("tap");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Contains("Geargrade=4", Play.log);
+		Play.cmd("wait 5", "tap", "wait 5", "tap", "wait 6");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Contains("txt_msg: Drag up or down", Play.screen);
+		Play.cmd("drag 0 100", "wait 20");
+		Assert.Null(Tutorial.inst_);
+		Assert.Contains("InGameUIMgr/result_/txt_gold_: 1,000", Play.screen);
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 2");
+		Assert.Equal(1, game.tutorial_play_cnt);
+
+		Play.lobby();
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 1", "back");
+		Assert.True(Play.get<GameObject>(Play.find<Tutorial_UI>(), "skip_popup_").activeSelf);
+		Play.cmd("press Tutorial_UI.on_btn_skip_yes_click", "wait 2");
+		Assert.Null(Tutorial.inst_);
+		Assert.Equal(eGameState.kReady, InGameMgr.inst_.game_state);
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 1");
+		Assert.Null(Tutorial.inst_);
+	}
+
+	[Fact]
+	public void a_round_rates_taps_boosts_jumps_lands_and_pays_gold_or_loses()
+	{
+		Play.lobby();
+		Play.tutorial();
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 10", "press BoatSelectUI.on_btn_open_ui", "wait 1");
+		long gold = user.gold;
+		float currency = JsonDataMgr.inst_.lv_obj_.Getcurrency(user.level);
+		Play.round(user.max_gear_cnt_);
+		Assert.Contains("Geargrade=3", Play.log);
+		Assert.Contains("Landinggrade=", Play.log);
+		Assert.Equal(eGameState.kResultWin, InGameMgr.inst_.game_state);
+		float dist = InGameMgr.inst_.boat.total_move;
+		Assert.True(dist > 1000f);
+		int reward = Formula.gold_by_dist(currency, dist);
+		Assert.Contains("result_/txt_gold_: " + Util.GetDisplayGoldBeginM(reward), Play.screen);
+		long landed = user.gold - gold;
+		Play.cmd("press ResultUI.on_btn_ad_gold", "wait 3");
+		Assert.Equal(gold + landed + reward * 2, user.gold);
+
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 4");
+		Assert.Equal(eGameState.kResultLose, InGameMgr.inst_.game_state);
+		Assert.Contains("Result=N", Play.log);
+	}
+
+	[Fact]
+	public void a_new_best_levels_up_shows_the_reward_boat_and_asks_for_a_review()
+	{
+		Play.lobby();
+		Play.tutorial();
+		Assert.Equal(1311, (int)user.best_dist);
+		Assert.Equal(1, user.level);
+		Assert.True(game.is_owned_skin_id(2));
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 2");
+		Assert.True(ObjectMgr.inst_.level_produce_.is_levelup_produceing);
+		Play.cmd("wait 6");
+		Assert.Equal(2, game.select_skin);
+		Assert.True(ui.boat_selector.is_opened);
+
+		user.level = 3;
+		user.speed_lv = 4;
+		user.calculate_stat_data();
+		Play.cmd("press BoatSelectUI.on_btn_open_ui");
+		Play.round(user.max_gear_cnt_);
+		Assert.Equal(4, user.level);
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 9");
+		Assert.True(ui.review_dlg.gameObject.activeSelf);
+		Play.cmd("press ReviewDlg.on_btn_click_no");
+		Assert.True(game.is_review);
+	}
+
+	[Fact]
+	public void upgrades_have_four_tabs_costs_a_max_level_an_ad_offer_and_a_forced_boost_prompt()
+	{
+		Play.lobby();
+		var up = ui.up_contents;
+		Assert.Equal(4, Play.get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_").Count);
+		user.add_gold(1000);
+		Play.cmd("press UpgradeContentsUI.on_btn_tab 3");
+		Assert.Contains("txt_desc_main_: Offline Gold Lv.0", Play.screen);
+		Play.cmd("press UpgradeContentsUI.on_btn_contents_lv_up");
+		Assert.Equal(1, user.offline_lv);
+		Assert.Equal(200, user.gold);
+		Assert.Equal(1560f, user.offline_gold_);
+		Play.cmd("press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_contents_lv_up");
+		Assert.Equal(0, user.speed_lv);
+
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "wait 1");
+		Assert.False(ui.force_upgrade_ui.is_open);
+		user.add_gold(2000);
+		Play.cmd("wait 1");
+		Assert.True(ui.force_upgrade_ui.is_open);
+		Play.cmd("press ForceBoostUpgradeUI.on_btn_force_boost_upgrade");
+		Assert.False(ui.force_upgrade_ui.is_open);
+		Assert.Equal(1, user.boost_lv);
+		Assert.Equal(700, user.gold);
+
+		user.speed_lv = 14;
+		user.add_gold(100000000);
+		Play.cmd("press UpgradeContentsUI.on_btn_tab 1", "press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_contents_lv_up");
+		Assert.Equal(14, user.speed_lv);
+		Assert.False(Play.get<UnityEngine.UI.Button>(up, "btn_upgrade_").enabled);
+
+		var tabs = Play.get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_");
+		while (!tabs.Exists(t => t.is_ads_enable_)) up.set_random_ads_upgrdade();
+		Play.cmd("press UpgradeContentsUI.on_btn_tab " + tabs.FindIndex(t => t.is_ads_enable_));
+		var ads_button = Play.get<GameObject>(up, "btn_upgrade_ads_");
+		Assert.True(ads_button.activeSelf);
+		int levels = user.boost_lv + user.bounce_lv + user.offline_lv;
+		Play.cmd("press UpgradeContentsUI.on_btn_ads_contents_lv_up");
+		Assert.Equal(levels + 1, user.boost_lv + user.bounce_lv + user.offline_lv);
+		Assert.False(ads_button.activeSelf);
+	}
+
+	[Fact]
+	public void the_boat_list_shows_owned_and_locked_boats_and_selects_one_or_random()
+	{
+		Play.lobby();
+		Play.cmd("press BoatSelectUI.on_btn_open_ui", "wait 1");
+		Assert.Contains("txt_desc_: Basic Boat", Play.screen);
+		Assert.Contains("txt_desc_: LEVEL 2", Play.screen);
+		Play.cmd("press BoatItemUIData[2].on_btn_selected_self");
+		Assert.Equal(1, game.select_skin);
+		Play.cmd("press BoatItemUIData[3].on_btn_selected_self");
+		Assert.Equal(1, game.select_skin);
+		Play.cmd("press BoatItemUIData[0].on_btn_selected_self");
+		Assert.Equal(3000, game.select_skin);
+		Assert.Equal(3000, InGameMgr.inst_.boat.skin_id);
+		Play.cmd("press BoatRandomUIData.on_btn_selected_self", "press BoatSelectUI.on_btn_open_ui", "press InGameUIMgr.on_btn_start_play");
+		Assert.Equal(-1, game.select_skin);
+		Assert.Contains(InGameMgr.inst_.boat.skin_id, game.skin_list);
+	}
+
+	[Fact]
+	public void the_daily_spin_pays_once_then_cools_down_for_a_day()
+	{
+		Play.lobby();
+		long gold = user.gold;
+		int skins = game.skin_list.Count;
+		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1", "press SpinPopup.on_spin_run", "wait 10");
+		Assert.False(Play.find<SpinPopup>().gameObject.activeSelf);
+		Assert.True(user.gold > gold || game.skin_list.Count > skins);
+		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SPIN_COOL", string.Empty));
+		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1");
+		Assert.Contains("spin_dlg_/txt_timer_: 23:59:", Play.screen);
+		Assert.False(Play.shown(Play.find<SpinPopup>(), "run_btn_"));
+	}
+
+	[Fact]
+	public void time_away_pays_the_offline_reward()
+	{
+		Play.lobby();
+		PlayerPrefs.SetString("exit_time", DateTime.Now.AddHours(-6).ToString());
+		Play.launch(true);
+		Assert.True(Play.shown(ui, "result_"));
+		Assert.True(Play.get<GameObject>(Play.find<ResultUI>(), "offline_label_").activeSelf);
+		Assert.Contains("result_/txt_gold_: 600", Play.screen);
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 2");
+		Assert.Equal(600, user.gold);
+		Assert.False(Play.shown(ui, "result_"));
+	}
+
+	[Fact]
+	public void settings_switch_sound_vibration_push_language_tutorial_links_and_sign_in()
+	{
+		Play.lobby();
+		Play.cmd("press SettingDlg.show_dlg", "wait 1", "press SettingDlg.on_btn_sound_opt false", "press SettingDlg.on_btn_vive_opt false", "press SettingDlg.on_btn_push_opt false");
+		Assert.True(game.is_sound_off);
+		Assert.True(Play.get<bool>(SoundManager.s_Inst, "is_mute_"));
+		Play.cmd("press SettingDlg.on_btn_language_select", "press LanguageSelectDlg.on_btn_language_select 23", "press LanguageSelectDlg.on_btn_ok");
+		Assert.Contains("btn_start_/label: 시작", Play.screen);
+		Assert.Contains("setting_dlg_/language_text_: 한국어", Play.screen);
+		Play.cmd("press SettingDlg.on_btn_review", "press SettingDlg.on_btn_privacy", "press SettingDlg.on_btn_eula", "press SettingDlg.on_btn_restore");
+		Assert.Equal(3, Application.opened_urls_.Count);
+		Assert.Contains("[Mail]", Play.log);
+		Play.cmd("press SettingDlg.on_btn_achievements", "press SettingDlg.on_btn_leader_boards");
+		Assert.Contains("achievements page", Play.log);
+		Assert.Equal(1, PlayerPrefs.GetInt("GameCenter", 0));
+		Play.cmd("pause");
+		Assert.DoesNotContain("[Push] #", Play.log);
+		Play.cmd("resume", "press SettingDlg.on_btn_start_tutorial", "wait 4");
+		Assert.NotNull(Tutorial.inst_);
+		Play.cmd("press Tutorial_UI.on_btn_skip_click", "press Tutorial_UI.on_btn_skip_yes_click", "press InGameUIMgr.on_btn_start_play", "wait 4");
+		Assert.Equal(eGameState.kResultLose, InGameMgr.inst_.game_state);
+		Assert.DoesNotContain("vibrate", Play.log);
+	}
+
+	[Fact]
+	public void pause_resume_back_key_and_quit()
+	{
+		Play.lobby();
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "press InGameUIMgr.on_btn_start_play", "wait 1", "back");
+		Assert.True(ui.pause_dlg.gameObject.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Play.cmd("back");
+		Assert.True(ui.pause_dlg.gameObject.activeSelf);
+		Play.cmd("wait 1", "press PauseDlg.on_btn_resume");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(eGameState.kPlay, InGameMgr.inst_.game_state);
+		Play.cmd("pause");
+		Assert.True(ui.pause_dlg.gameObject.activeSelf);
+		Play.cmd("resume", "wait 1", "press PauseDlg.on_btn_home", "wait 1");
+		Assert.Equal(eGameState.kReady, InGameMgr.inst_.game_state);
+		Play.cmd("back", "wait 1");
+		Assert.True(Play.shown(ui, "quit_dlg_"));
+		Play.cmd("back", "wait 1");
+		Assert.False(Play.shown(ui, "quit_dlg_"));
+		Play.cmd("back", "wait 1", "press QuitDlg.on_btn_yes");
+		Assert.True(Engine.is_quit);
+		Assert.Contains("App_Close", Play.log);
+	}
+
+	[Fact]
+	public void the_ranking_comes_from_the_server_and_shows_its_network_error()
+	{
+		if (null != Player.server_) Player.server_.stop();
+		Player.server_ = null;
+		Play.lobby();
+		Play.tutorial();
+		Assert.Contains("/mgo -> 200", Play.log);
+		Play.cmd("press RankingDlg.show_dlg", "wait 1");
+		Assert.Contains("RankingDlg/my_rank_: 1", Play.screen);
+		Assert.Contains("RankingDlg/my_nick_: Player", Play.screen);
+		Assert.Contains("RankingDlg/my_dist_: 1311.", Play.screen);
+		Assert.Contains("default_item_(Clone)/rank_: 1", Play.screen);
+		Assert.False(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
+
+		Player.server_.stop();
+		Play.lobby();
+		Play.cmd("press RankingDlg.show_dlg", "wait 1");
+		Assert.True(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
+		Player.server_ = null;
+	}
+
+	[Fact]
+	public void the_configs_notice_can_be_hidden_for_good_and_its_gifts_come_once()
+	{
+		Play.launch();
+		Assert.Contains("notice_dlg_/txt_notice_: Welcome", Play.screen);
+		Assert.True(Play.shown(ui, "gift_dlg_"));
+		Play.cmd("press Toggle.OnPointerClick", "press NoticeDlg.on_btn_close_notice", "press GiftRewardDlg.on_btn_get");
+		Assert.True(game.is_owned_skin_id(3000) && game.is_owned_skin_id(3001));
+		Play.cmd("wait 8");
+		Play.launch(true);
+		Assert.False(Play.shown(ui, "notice_dlg_"));
+		Assert.False(Play.shown(ui, "gift_dlg_"));
+	}
+
+	[Fact]
+	public void the_no_ads_purchase_answers_unpaid_here()
+	{
+		Play.lobby();
+		Play.cmd("press InGameUIMgr.on_btn_no_ads");
+		Assert.Contains("unpaid", Play.log);
+		Assert.False(game.is_ad_clear);
+		Assert.True(GOS_AppHelper.Instance.banner_visible);
+
+		Billing.set_paid_for_test(IAPPurchase.NO_ADS_PRODUCT_ID);
+		Play.cmd("press InGameUIMgr.on_btn_no_ads");
+		Assert.True(game.is_ad_clear);
+		Assert.False(GOS_AppHelper.Instance.banner_visible);
+		Assert.False(Play.get<GameObject>(ui, "no_ads_btn_").activeSelf);
+	}
+
+	[Fact]
+	public void interstitials_follow_the_configs_play_counts_and_the_banner_shows_in_the_lobby()
+	{
+		Play.lobby();
+		Assert.True(GOS_AppHelper.Instance.banner_visible);
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "wait 31");
+		for (int i = 0; i < 4; ++i) Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 4", "press ResultUI.on_btn_gold_get", "wait 2");
+		Assert.Equal(1, GOS_AppHelper.Instance.inter_ads_shown);
+		Assert.Contains("[FA] ad_interstitial", Play.log);
+	}
+
+	[Fact]
+	public void pushes_are_sent_on_pause_and_quit()
+	{
+		Play.lobby();
+		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1", "press SpinPopup.on_spin_run", "wait 10", "pause");
+		Assert.Contains("[Push] #10000", Play.log);
+		Assert.Contains("[Push] #10001", Play.log);
+		Play.cmd("resume");
+		Assert.Contains("[Push] all cancelled", Play.log);
+		Play.cmd("quit");
+		Assert.Equal(2, Play.log.Split("[Push] #10000").Length - 1);
+	}
+
+	[Fact]
+	public void progress_and_settings_are_kept_across_launches()
+	{
+		Play.lobby();
+		Play.tutorial();
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 10", "press BoatSelectUI.on_btn_open_ui", "press UpgradeContentsUI.on_btn_tab 3", "press UpgradeContentsUI.on_btn_contents_lv_up",
+			"press SettingDlg.show_dlg", "press SettingDlg.on_btn_sound_opt false", "press SettingDlg.hide_dlg");
+		long gold = user.gold;
+		Play.launch(true);
+		Assert.Equal(gold, user.gold);
+		Assert.Equal(1, user.level);
+		Assert.Equal(1, user.offline_lv);
+		Assert.Equal(2, game.select_skin);
+		Assert.True(game.is_sound_off);
+		Assert.Equal(1, game.tutorial_play_cnt);
+		Assert.Contains("top_/txt_best_dist_: 1311M", Play.screen);
+		Assert.Contains("top_/txt_gold_: " + Util.GetDisplayGoldBeginM(gold), Play.screen);
+	}
+
+	[Fact]
+	public void the_hidden_cheat_panel_still_answers_its_handlers()
+	{
+		Play.lobby();
+		Assert.False(ui.cheat.gameObject.activeSelf);
+		Play.cmd("press CheatUI.on_btn_cheat_open", "press CheatUI.on_btn_gold_add 5000", "press CheatUI.on_btn_level_up 2");
+		Assert.Equal(5000, user.gold);
+		Assert.Equal(2, user.level);
+		Assert.True(game.is_owned_skin_id(3));
+		Play.cmd("press CheatUI.on_btn_speed_down", "press CheatUI.on_btn_best_score_del", "press CheatUI.on_btn_language_select 23");
+		Assert.Equal(0, user.speed_lv);
+		Assert.Equal(23, game.langage);
+		Assert.Contains("btn_start_/label: 시작", Play.screen);
+	}
 }

@@ -38,7 +38,23 @@ public static class Play
 
 	public static string log { get { return log_.ToString(); } }
 	public static string screen { get { return string.Join("\n", Player.screen()); } }
+	public static T get<T>(object _owner, string _field)
+	{
+		return (T)_owner.GetType().GetField(_field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(_owner);
+	}
+	public static bool shown(object _owner, string _field)
+	{
+		var value = get<object>(_owner, _field);
+		return (value is GameObject ? (GameObject)value : ((Component)value).gameObject).activeInHierarchy;
+	}
 	public static T find<T>() where T : Component { return Engine.all_objects(true).Select(go => go.GetComponent<T>()).First(c => null != c); }
+
+	/// <summary>A launch that closes the first launch's notice, takes the gift boats and closes the boat list their show opens.</summary>
+	public static void lobby()
+	{
+		launch();
+		cmd("press NoticeDlg.on_btn_close_notice", "press GiftRewardDlg.on_btn_get", "wait 8", "press BoatSelectUI.on_btn_open_ui", "wait 1");
+	}
 
 	/// <summary>The first game's tutorial, played to its result.</summary>
 	public static void tutorial()
@@ -50,7 +66,7 @@ public static class Play
 	public static void round(int _gears)
 	{
 		cmd("press InGameUIMgr.on_btn_start_play", "wait 3", "tap");
-		var waits = new[] { "wait 3.8", "wait 3.4", "wait 3.1", "wait 2.9", "wait 2.7" };
+		var waits = new[] { "wait 3.8", "wait 3.36", "wait 3.06", "wait 2.86", "wait 2.68" };
 		for (int i = 1; i < _gears; ++i) cmd(waits[i - 1], "tap");
 		cmd("wait 30");
 	}

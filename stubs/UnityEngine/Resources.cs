@@ -2,7 +2,8 @@
 // path without extension: .json → TextAsset, .prefab → GameObject (plain text, below), an image
 // → Sprite, a sound → AudioClip. A path that names no file loads null.
 // Prefab text: one line per object, two spaces of indent per level, `name: Component Component`
-// by type name, and `tag=name` among them where the object needs a tag.
+// by type name, `tag=name` among them where the object needs a tag, and `inactive` where the
+// object starts hidden.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -77,7 +78,8 @@ namespace UnityEngine
 				stack.Add(go);
 				var tokens = parts.Length > 1 ? parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
 				foreach (var t in tokens) if (t.StartsWith("tag=")) go.tag = t.Substring(4);
-				comps.Add(new KeyValuePair<GameObject, string[]>(go, tokens.Where(t => !t.StartsWith("tag=")).ToArray()));
+				go.active_self_ = !tokens.Contains("inactive");
+				comps.Add(new KeyValuePair<GameObject, string[]>(go, tokens.Where(t => !t.StartsWith("tag=") && "inactive" != t).ToArray()));
 			}
 			// Children exist first, so the serialized fields find the ones named after them.
 			foreach (var pair in comps)
