@@ -16,9 +16,12 @@ public static class Player
 {
 	/// <summary>The game server stand-in; it outlives relaunches, as a real server would.</summary>
 	public static GameServer server_ = null;
+	/// <summary>Set when GAME_SERVER_URL already names a server at the start: none is started then.</summary>
+	static bool external_server_ = false;
 
 	public static void Main(string[] _args)
 	{
+		external_server_ = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
 		string data = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
 		if (string.IsNullOrEmpty(data))
 		{
@@ -32,7 +35,7 @@ public static class Player
 			command(line);
 		}
 		if (!Engine.is_quit) command("quit");
-		server_.stop();
+		if (null != server_) server_.stop();
 	}
 
 	/// <summary>
@@ -45,7 +48,7 @@ public static class Player
 		Directory.CreateDirectory(_data_path);
 		Application.persistentDataPath = _data_path;
 		Resources.root_path = Path.Combine(find_root(), "Resources");
-		if (null == server_)
+		if (null == server_ && !external_server_)
 		{
 			server_ = GameServer.start(Path.Combine(find_root(), "stubs", "GameServer", "config.json"));
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server_.base_url);
