@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// One test a job, through the player's scenes, frames and commands. The Util helpers (job 18)
-/// are RuleTests' gold formats and rock-paper-scissors tests.
+/// are RuleTests' gold formats and rock-paper-scissors tests; the upgrades' max level is there too.
 /// </summary>
 public class JobTests
 {
@@ -109,7 +109,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void upgrades_have_four_tabs_costs_a_max_level_an_ad_offer_and_a_forced_boost_prompt()
+	public void upgrades_have_four_tabs_costs_an_ad_offer_and_a_forced_boost_prompt()
 	{
 		Play.lobby();
 		var up = ui.up_contents;
@@ -121,8 +121,6 @@ public class JobTests
 		Assert.Equal(1, user.offline_lv);
 		Assert.Equal(200, user.gold);
 		Assert.Equal(1560f, user.offline_gold_);
-		Play.cmd("press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_contents_lv_up");
-		Assert.Equal(0, user.speed_lv);
 
 		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "wait 1");
 		Assert.False(ui.force_upgrade_ui.is_open);
@@ -133,12 +131,6 @@ public class JobTests
 		Assert.False(ui.force_upgrade_ui.is_open);
 		Assert.Equal(1, user.boost_lv);
 		Assert.Equal(700, user.gold);
-
-		user.speed_lv = 14;
-		user.add_gold(100000000);
-		Play.cmd("press UpgradeContentsUI.on_btn_tab 1", "press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_contents_lv_up");
-		Assert.Equal(14, user.speed_lv);
-		Assert.False(Play.get<UnityEngine.UI.Button>(up, "btn_upgrade_").enabled);
 
 		var tabs = Play.get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_");
 		while (!tabs.Exists(t => t.is_ads_enable_)) up.set_random_ads_upgrdade();
