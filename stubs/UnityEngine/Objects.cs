@@ -57,7 +57,6 @@ namespace UnityEngine
 		public Transform transform { get { return transform_; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tag_; } set { tag_ = value; } }
-		public bool CompareTag(string _tag) { return tag_ == _tag; }
 		public bool activeSelf { get { return active_self_; } }
 		public bool activeInHierarchy
 		{
@@ -175,8 +174,6 @@ namespace UnityEngine
 			}
 			Engine.on_active_changed(game_object_, was);
 		}
-		public int childCount { get { return children_.Count; } }
-		public Transform GetChild(int _index) { return children_[_index]; }
 		public IEnumerator GetEnumerator() { return new List<Transform>(children_).GetEnumerator(); }
 	}
 

@@ -89,7 +89,6 @@ namespace UnityEngine.SceneManagement
 			Engine.load_scene(_name, LoadSceneMode.Single == _mode);
 		}
 		public static Scene GetSceneByName(string _name) { return new Scene { data_ = Engine.find_scene(_name) }; }
-		public static Scene GetActiveScene() { return new Scene { data_ = Engine.active_scene_ }; }
 		public static bool SetActiveScene(Scene _scene)
 		{
 			if (!_scene.isLoaded) return false;
