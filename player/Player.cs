@@ -191,7 +191,7 @@ public static class Player
 				case "quit": Engine.quit(); return;
 				case "tap": tap(); break;
 				case "drag": Input.set_touch(new Vector2(float.Parse(words[1]), float.Parse(words[2]))); break;
-				case "press": press(words[1], words.Skip(2).ToArray()); break;
+				case "press": if (!press(words[1], words.Skip(2).ToArray())) return; break;
 				case "back": Input.press_key(KeyCode.Escape); break;
 				case "pause": Engine.broadcast("OnApplicationPause", true); break;
 				case "resume": Engine.broadcast("OnApplicationPause", false); break;
@@ -227,18 +227,52 @@ public static class Player
 	}
 
 	/// <summary>
-	/// A button: the public method of the component, the active one where there is one;
-	/// Type[N] names the N-th active one of a list (rows of the boat list, say).
+	/// The button of each handler whose button the game's code hides or disables, as the path of
+	/// fields (or child names) from the handler's component; [] picks the row of the press's
+	/// argument. A dialog's opener lies outside it, in the lobby or the in-game group.
 	/// </summary>
-	static void press(string _target, string[] _args)
+	static readonly Dictionary<string, string> buttons_ = new Dictionary<string, string> {
+		{ "SettingDlg.show_dlg", "InGameUIMgr.lobby_contents_" }, { "RankingDlg.show_dlg", "InGameUIMgr.lobby_contents_" },
+		{ "PauseDlg.show_dlg", "InGameUIMgr.in_game_group_.pause_btn" },
+		{ "InGameUIMgr.on_btn_start_play", "btn_start_" }, { "InGameUIMgr.on_btn_no_ads", "no_ads_btn_" },
+		{ "RankingDlg.on_btn_logon", "logon_btn_group_" },
+		{ "ResultUI.on_btn_gold_get", "btn_collect_" }, { "ResultUI.on_btn_ad_gold", "btn_double_" },
+		{ "SpinPopup.on_spin_run", "run_btn_" },
+		{ "UpgradeContentsUI.on_btn_ads_contents_lv_up", "btn_upgrade_ads_" }, { "UpgradeContentsUI.on_btn_contents_lv_up", "btn_upgrade_" },
+		{ "UpgradeContentsUI.on_btn_tab", "tab_groups_[].btn_" },
+		{ "BoatItemUIData.on_btn_selected_self", "self_btn_" },
+	};
+
+	/// <summary>
+	/// A touch on a button: the public method of the active component; Type[N] names the N-th
+	/// active one of a list (rows of the boat list, say). A hidden, disabled or not interactable
+	/// button refuses it, and a press that reaches nothing changes nothing.
+	/// </summary>
+	static bool press(string _target, string[] _args)
 	{
 		var parts = _target.Split('.');
 		var name = parts[0].Split('[');
 		int index = name.Length > 1 ? int.Parse(name[1].TrimEnd(']')) : 0;
-		var all = Engine.all_objects(true).SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == name[0]).ToList();
-		var active = all.Where(c => c.gameObject.activeInHierarchy).ToList();
-		var comp = active.Count > index ? active[index] : (name.Length > 1 ? null : all.FirstOrDefault());
-		if (null == comp) throw new Exception("No " + parts[0] + " on screen");
+		string path;
+		buttons_.TryGetValue(name[0] + "." + parts[1], out path);
+		bool opener = null != path && path.StartsWith("InGameUIMgr.");
+		var all = Engine.all_objects(opener).SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == name[0]).ToList();
+		var comp = all.Count > index ? all[index] : null;
+		object button = opener ? InGameUIMgr.inst_ : comp;
+		if (null != comp && null != path)
+		{
+			foreach (var f in (opener ? path.Substring(12) : path).Split('.'))
+			{
+				button = button is GameObject ? Util.find_game_object((GameObject)button, f) : field<object>(button, f.TrimEnd('[', ']'));
+				if (f.EndsWith("[]")) button = ((System.Collections.IList)button)[int.Parse(_args[0])];
+			}
+		}
+		var go = button is Component ? ((Component)button).gameObject : (GameObject)button;
+		if (null == go || !go.activeInHierarchy || (button is Behaviour && !((Behaviour)button).enabled) || (button is Selectable && !((Selectable)button).interactable))
+		{
+			Console.WriteLine("Not on screen: " + _target);
+			return false;
+		}
 		var method = comp.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.First(m => m.Name == parts[1] && m.GetParameters().Length >= _args.Length);
 		var ps = method.GetParameters();
@@ -248,22 +282,30 @@ public static class Player
 			values[i] = i < _args.Length ? Convert.ChangeType(_args[i], ps[i].ParameterType, System.Globalization.CultureInfo.InvariantCulture) : ps[i].DefaultValue;
 		}
 		method.Invoke(comp, values);
+		return true;
 	}
 
-	/// <summary>The texts on screen: every active label with its path.</summary>
+	/// <summary>The screen: every open dialog with its type, and every active label with its path.</summary>
 	public static List<string> screen()
 	{
 		var lines = new List<string>();
 		foreach (var go in Engine.all_objects(false))
 		{
+			var dialog = go.GetComponent<UIMenuSequence>();
+			if (null != dialog) lines.Add(path_of(go) + " [" + dialog.GetType().Name + "]");
 			var text = go.GetComponent<Text>();
 			var mesh = go.GetComponent<TextMesh>();
 			string value = null != text && text.enabled ? text.text : (null != mesh ? mesh.text : null);
 			if (string.IsNullOrEmpty(value)) continue;
-			string path = go.name;
-			for (var t = go.transform.parent; null != t; t = t.parent) path = t.name + "/" + path;
-			lines.Add(path + ": " + value.Replace("\n", "\\n"));
+			lines.Add(path_of(go) + ": " + value.Replace("\n", "\\n"));
 		}
 		return lines;
+	}
+
+	static string path_of(GameObject _go)
+	{
+		string path = _go.name;
+		for (var t = _go.transform.parent; null != t; t = t.parent) path = t.name + "/" + path;
+		return path;
 	}
 }

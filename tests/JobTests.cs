@@ -77,7 +77,7 @@ public class JobTests
 		Play.cmd("press ResultUI.on_btn_ad_gold", "wait 3");
 		Assert.Equal(gold + landed + reward * 2, user.gold);
 
-		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 4");
+		Play.cmd("wait 6", "press BoatSelectUI.on_btn_open_ui", "press InGameUIMgr.on_btn_start_play", "wait 4");
 		Assert.Equal(eGameState.kResultLose, InGameMgr.inst_.game_state);
 		Assert.Contains("Result=N", Play.log);
 	}
@@ -103,7 +103,7 @@ public class JobTests
 		Play.round(user.max_gear_cnt_);
 		Assert.Equal(4, user.level);
 		Play.cmd("press ResultUI.on_btn_gold_get", "wait 9");
-		Assert.True(ui.review_dlg.gameObject.activeSelf);
+		Assert.Contains("InGameUIMgr/review_dlg_ [ReviewDlg]", Play.screen);
 		Play.cmd("press ReviewDlg.on_btn_click_no");
 		Assert.True(game.is_review);
 	}
@@ -134,12 +134,14 @@ public class JobTests
 
 		var tabs = Play.get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_");
 		while (!tabs.Exists(t => t.is_ads_enable_)) up.set_random_ads_upgrdade();
-		Play.cmd("press UpgradeContentsUI.on_btn_tab " + tabs.FindIndex(t => t.is_ads_enable_));
+		int ad_tab = tabs.FindIndex(t => t.is_ads_enable_), other = tabs.FindIndex(t => t.btn_.enabled && !t.is_ads_enable_);
+		Play.cmd("press UpgradeContentsUI.on_btn_tab " + other, "press UpgradeContentsUI.on_btn_tab " + ad_tab);
 		var ads_button = Play.get<GameObject>(up, "btn_upgrade_ads_");
 		Assert.True(ads_button.activeSelf);
-		int levels = user.boost_lv + user.bounce_lv + user.offline_lv;
+		int levels = user.speed_lv + user.boost_lv + user.bounce_lv + user.offline_lv;
 		Play.cmd("press UpgradeContentsUI.on_btn_ads_contents_lv_up");
-		Assert.Equal(levels + 1, user.boost_lv + user.bounce_lv + user.offline_lv);
+		Play.refused("press UpgradeContentsUI.on_btn_ads_contents_lv_up");
+		Assert.Equal(levels + 1, user.speed_lv + user.boost_lv + user.bounce_lv + user.offline_lv);
 		Assert.False(ads_button.activeSelf);
 	}
 
@@ -152,7 +154,7 @@ public class JobTests
 		Assert.Contains("txt_desc_: LEVEL 2", Play.screen);
 		Play.cmd("press BoatItemUIData[2].on_btn_selected_self");
 		Assert.Equal(1, game.select_skin);
-		Play.cmd("press BoatItemUIData[3].on_btn_selected_self");
+		Play.refused("press BoatItemUIData[3].on_btn_selected_self");
 		Assert.Equal(1, game.select_skin);
 		Play.cmd("press BoatItemUIData[0].on_btn_selected_self");
 		Assert.Equal(3000, game.select_skin);
@@ -173,6 +175,7 @@ public class JobTests
 		Assert.True(user.gold > gold || game.skin_list.Count > skins);
 		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SPIN_COOL", string.Empty));
 		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1");
+		Play.refused("press SpinPopup.on_spin_run");
 		Assert.Contains("spin_dlg_/txt_timer_: 23:59:", Play.screen);
 		Assert.False(Play.shown(Play.find<SpinPopup>(), "run_btn_"));
 	}
@@ -220,6 +223,7 @@ public class JobTests
 	public void pause_resume_back_key_and_quit()
 	{
 		Play.lobby();
+		Play.refused("press PauseDlg.on_btn_resume");
 		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "press InGameUIMgr.on_btn_start_play", "wait 1", "back");
 		Assert.True(ui.pause_dlg.gameObject.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
@@ -249,7 +253,7 @@ public class JobTests
 		Play.lobby();
 		Play.tutorial();
 		Assert.Contains("/mgo -> 200", Play.log);
-		Play.cmd("press RankingDlg.show_dlg", "wait 1");
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 10", "press RankingDlg.show_dlg", "wait 1");
 		Assert.Contains("RankingDlg/my_rank_: 1", Play.screen);
 		Assert.Contains("RankingDlg/my_nick_: Player", Play.screen);
 		Assert.Contains("RankingDlg/my_dist_: 1311.", Play.screen);
@@ -257,7 +261,7 @@ public class JobTests
 		Assert.False(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
 
 		Player.server_.stop();
-		Play.lobby();
+		Play.launch();
 		Play.cmd("press RankingDlg.show_dlg", "wait 1");
 		Assert.True(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
 		Player.server_ = null;
@@ -299,7 +303,7 @@ public class JobTests
 		Play.lobby();
 		Assert.True(GOS_AppHelper.Instance.banner_visible);
 		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "wait 31");
-		for (int i = 0; i < 4; ++i) Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 4", "press ResultUI.on_btn_gold_get", "wait 2");
+		for (int i = 0; i < 4; ++i) Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 6", "press ResultUI.on_btn_gold_get", "wait 2");
 		Assert.Equal(1, GOS_AppHelper.Instance.inter_ads_shown);
 		Assert.Contains("[FA] ad_interstitial", Play.log);
 	}
@@ -341,6 +345,8 @@ public class JobTests
 	{
 		Play.lobby();
 		Assert.False(ui.cheat.gameObject.activeSelf);
+		// A build with the panel shown: the handlers as its buttons call them.
+		ui.cheat.gameObject.SetActive(true);
 		Play.cmd("press CheatUI.on_btn_cheat_open", "press CheatUI.on_btn_gold_add 5000", "press CheatUI.on_btn_level_up 2");
 		Assert.Equal(5000, user.gold);
 		Assert.Equal(2, user.level);

@@ -25,15 +25,25 @@ public static class Play
 		cmd("wait 12");
 	}
 
-	/// <summary>Player commands; a script exception fails the test.</summary>
+	/// <summary>Player commands; a script exception or a refused press fails the test.</summary>
 	public static void cmd(params string[] _lines)
 	{
 		foreach (var line in _lines)
 		{
+			int from = log_.ToString().Length;
 			Player.command(line);
 			Assert.Empty(Engine.exceptions_);
 			Assert.DoesNotContain("Command failed", log_.ToString());
+			Assert.DoesNotContain("Not on screen", log_.ToString().Substring(from));
 		}
+	}
+
+	/// <summary>A press no player could make: it is refused.</summary>
+	public static void refused(string _line)
+	{
+		int from = log_.ToString().Length;
+		Player.command(_line);
+		Assert.Contains("Not on screen: ", log_.ToString().Substring(from));
 	}
 
 	public static string log { get { return log_.ToString(); } }

@@ -115,7 +115,7 @@ public class RuleTests
 		Assert.False(btn.enabled);
 		// Gold spent after the panel was filled is checked again on the buy.
 		user.add_gold(3150 - 1300);
-		Play.cmd("press UpgradeContentsUI.on_btn_tab 1");
+		Play.cmd("press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_tab 1");
 		Assert.True(btn.enabled);
 		user.add_gold(-1);
 		Play.cmd("press UpgradeContentsUI.on_btn_contents_lv_up");
@@ -128,14 +128,14 @@ public class RuleTests
 		// The last row (level 14) is the max: level 13 buys it, then nothing more is sold.
 		user.boost_lv = 13;
 		user.add_gold(1000000);
-		Play.cmd("press UpgradeContentsUI.on_btn_tab 1");
+		Play.cmd("press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_tab 1");
 		Assert.True(btn.enabled);
 		Play.cmd("press UpgradeContentsUI.on_btn_contents_lv_up");
 		Assert.Equal(14, user.boost_lv);
 		Assert.Equal(1003149L - 188000L, user.gold);
 		Assert.False(btn.enabled);
 		Assert.True(get<GameObject>(up, "upgrade_disable_").activeSelf);
-		Play.cmd("press UpgradeContentsUI.on_btn_contents_lv_up");
+		Play.refused("press UpgradeContentsUI.on_btn_contents_lv_up");
 		Assert.Equal(Tuple.Create(14, 1003149L - 188000L), Tuple.Create(user.boost_lv, user.gold));
 
 		// Stats come from each table's row at its level; past the level table its last row counts.
