@@ -22,7 +22,6 @@ public class GOS_AppHelper
 
     public int inter_ads_shown;
     public bool banner_visible;
-    public bool net_retry;
 
     public bool isVideoAdsAble { get { return true; } }
     public bool isViewInterAdsAble { get { return true; } }
@@ -136,7 +135,7 @@ public class GOS_AppHelper
         Application.Quit();
     }
 
-    public void NetRequestRetry(bool _retry) { net_retry = _retry; }
+    public void NetRequestRetry(bool _retry) { }
 
     // Blocks until the answer (5 s at most), then calls back before returning.
     public void NetRequestUrl(string _url, Dictionary<string, object> _fields, Action<bool, object> _callback)

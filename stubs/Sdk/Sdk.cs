@@ -13,7 +13,6 @@ namespace Firebase.Analytics
 
         public Parameter(string parameterName, string parameterValue) { name = parameterName; value = parameterValue; }
         public Parameter(string parameterName, long parameterValue) { name = parameterName; value = parameterValue; }
-        public Parameter(string parameterName, double parameterValue) { name = parameterName; value = parameterValue; }
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's assets and built-in components: TextAsset, Sprite, AudioClip,
 // AudioSource (no sound output), Material and MeshRenderer, TextMesh, Animator and Animation (they
-// keep their state), and a minimal physics: Rigidbody with gravity and AddForce, each collider a
+// play nothing), and a minimal physics: Rigidbody with gravity and AddForce, each collider a
 // horizontal plane at its object's height that a falling body stops on (OnCollisionEnter).
 using System;
 using System.Collections.Generic;
@@ -37,7 +37,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, Color> colors_ = new Dictionary<string, Color>();
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Color GetColor(string _name)
 		{
 			Color c;
@@ -49,7 +48,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		[NonSerialized] Material material_;
-		public bool enabled = true;
 		public Material material { get { return material_ ?? (material_ = new Material()); } set { material_ = value; } }
 	}
 	public class MeshRenderer : Renderer { }
@@ -62,23 +60,18 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1f;
-		public string state_ = string.Empty;
 		public void Play(string _state) { Play(_state, 0, 0f); }
-		public void Play(string _state, int _layer, float _normalized_time) { state_ = _state; }
-		public void Play(int _state_hash) { state_ = _state_hash.ToString(); }
+		public void Play(string _state, int _layer, float _normalized_time) { }
+		public void Play(int _state_hash) { }
 	}
 
 	public class Animation : Behaviour
 	{
-		public bool isPlaying;
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 		public void Rewind() { }
 	}
 
-	public class Collider : Component
-	{
-		public bool enabled = true;
-	}
+	public class Collider : Component { }
 	public class BoxCollider : Collider { }
 	public class CapsuleCollider : Collider
 	{
@@ -90,16 +83,13 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		public Vector3 angularVelocity;
-		public float mass = 1f;
-		public bool useGravity = true;
-		public bool isKinematic;
+		const float mass = 1f;
 		[NonSerialized] internal Collider contact_;
 
 		/// <summary>A force over one physics step: the velocity changes by F / mass * 0.02.</summary>
@@ -108,7 +98,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+		static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		/// <summary>
 		/// Moves every active body by its velocity under gravity. A body crossing a collider's
@@ -121,13 +111,13 @@ namespace UnityEngine
 			var objects = Engine.all_objects(false);
 			var colliders = new List<Collider>();
 			foreach (var go in objects)
-				foreach (var c in go.components_) if (c is Collider && ((Collider)c).enabled) colliders.Add((Collider)c);
+				foreach (var c in go.components_) if (c is Collider) colliders.Add((Collider)c);
 
 			foreach (var go in objects)
 			{
 				var rb = go.GetComponent<Rigidbody>();
-				if (null == rb || rb.isKinematic) continue;
-				if (rb.useGravity) rb.velocity += gravity * _dt;
+				if (null == rb) continue;
+				rb.velocity += gravity * _dt;
 				var pos = go.transform.position;
 				var next = pos + rb.velocity * _dt;
 				Collider hit = null;

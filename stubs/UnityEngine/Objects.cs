@@ -44,7 +44,6 @@ namespace UnityEngine
 		internal Engine.SceneData scene_;
 		string tag_ = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string _name) : this(_name, false) { Engine.add_root(this); }
 		internal GameObject(string _name, bool _bare)
 		{
@@ -55,7 +54,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return transform_; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tag_; } set { tag_ = value; } }
 		public bool activeSelf { get { return active_self_; } }
 		public bool activeInHierarchy
@@ -126,7 +124,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return local_rotation_; } set { local_rotation_ = value; } }
 		public Vector3 localScale { get { return local_scale_; } set { local_scale_ = value; } }
 		public Vector3 localEulerAngles { get { return local_rotation_.eulerAngles; } set { local_rotation_ = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
 		public Vector3 position
 		{

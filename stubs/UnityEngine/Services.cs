@@ -10,8 +10,8 @@ using System.Text.Json;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { Android = 11, IPhonePlayer = 8 }
-	public enum KeyCode { None = 0, Escape = 27 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape = 27 }
+	public enum TouchPhase { Moved }
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,

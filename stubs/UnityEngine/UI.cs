@@ -46,7 +46,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+	public enum EventTriggerType { PointerDown, PointerClick }
 	public class BaseEventData { }
 	public class EventSystem : MonoBehaviour
 	{
@@ -76,7 +76,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal Engine.SceneData data_;
-		public string name { get { return null == data_ ? string.Empty : data_.name; } }
 		public bool isLoaded { get { return null != data_ && data_.loaded; } }
 	}
 
