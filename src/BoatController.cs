@@ -424,9 +424,8 @@ public class BoatController : MonoBehaviour {
 					}
 				}
 				else {
-					// ^ is XOR in C#, so the divisor is 3 on bounce 1 and 0 on bounce 2. Dividing
-					// a float by 0 gives infinity or NaN, which fix_nan_rotate then cleans up.
-					var range = JsonDataMgr.inst_.user_.random_rotate_range_ / (2 ^ bounce_count_);
+					// The range halves with each bounce: a half on bounce 1, a quarter on bounce 2.
+					var range = JsonDataMgr.inst_.user_.random_rotate_range_ / (1 << bounce_count_);
 					rotate_vector_ = new Vector3 ( Random.Range ( -range, range ), 0f, Random.Range ( -range, range ) );
 					fix_nan_rotate ( ref rotate_vector_ );
 				}

@@ -57,8 +57,8 @@ public class BoatItemUIData : MonoBehaviour
         JsonDataMgr.inst_.get_boat_select_sprite_name(_skin_id, ref selected_sprite_name_, ref unselected_sprite_name_);
         selected_sprite_ = ObjectMgr.inst_.map_item_icon_[selected_sprite_name_];
         unselected_sprite_ = ObjectMgr.inst_.map_item_icon_[unselected_sprite_name_];
-        // Ids above 3000 get the special name color when the entry is unselected.
-        if (3000 < _skin_id)
+        // Special boats (Def.SPECIAL_BOAT_ID_START and up) get the special name color when unselected.
+        if (Def.SPECIAL_BOAT_ID_START <= _skin_id)
             name_color_ = special_font_color_;
         else
             name_color_ = UN_SELECT_FONT_COLOR;

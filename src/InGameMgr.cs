@@ -249,17 +249,18 @@ public class InGameMgr : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns a delay in seconds from now, moved out of night hours. If the target hour is above
-    /// PUSH_NIGHT_START or below PUSH_NIGHT_END, the target becomes 08:01 on the calendar day after
-    /// now. Example: at 15:00 a 12 h delay lands on 03:00, so the push goes to 08:01 next day,
-    /// 61260 s away instead of 43200. Hour 22 itself is not moved.
+    /// Returns a delay in seconds from now, moved out of night hours. If the target hour is from
+    /// PUSH_NIGHT_START or below PUSH_NIGHT_END, the target becomes 08:01 of the morning that ends
+    /// its night: the same day before 08:00, the next day from 22:00. Example: at 15:00 a 12 h delay
+    /// lands on 03:00, so the push goes to 08:01 that day, 61260 s away instead of 43200. Going back
+    /// PUSH_NIGHT_END hours puts the whole night on the date it starts, whose next day is its morning.
     /// </summary>
     private long get_next_push_seconds(long _check_total_sec) {
         System.DateTime now = DateTime.Now;
         System.DateTime next_day = now.AddSeconds(_check_total_sec);
 
-        if (PUSH_NIGHT_START < next_day.Hour || PUSH_NIGHT_END > next_day.Hour) {
-            next_day = new System.DateTime(now.Year, now.Month, now.Day, PUSH_NIGHT_END, 1, 0);
+        if (PUSH_NIGHT_START <= next_day.Hour || PUSH_NIGHT_END > next_day.Hour) {
+            next_day = next_day.AddHours(-PUSH_NIGHT_END).Date.AddHours(PUSH_NIGHT_END).AddMinutes(1);
             next_day = next_day.AddDays(1);
         }
 

@@ -117,13 +117,6 @@ public class LanguageSelectDlg : UIMenuSequence
     }
     public void on_btn_language_select(int _lang)
     {
-        // Tapping the saved language does not move the highlight back, so once another button is
-        // highlighted it stays highlighted.
-        if (JsonDataMgr.inst_.game_.langage == _lang)
-        {
-            return;
-        }
-
         this.select_language(_lang);
     }
     #endregion

@@ -267,9 +267,8 @@ public class LogoMgr : MonoBehaviour
         }
 
         download_config();
-        // Leaves only after the deadline has passed and the request has called back, so this step
-        // always lasts at least APP_CONFIG_TIME_OUT seconds.
-        while (Time.realtimeSinceStartup < config_down_time_out_ ||
+        // Leaves once the request has called back or the deadline has passed, whichever comes first.
+        while (Time.realtimeSinceStartup < config_down_time_out_ &&
                false == is_config_down_complete_)
         {
             yield return new WaitForSeconds(0.1f);

@@ -304,10 +304,11 @@ public class SpinPopup : UIMenuSequence
             {
                 remain_time = new System.TimeSpan(System.DateTime.Now.Ticks - last_spin_ticks_);
 
-                System.TimeSpan will_time = cool_time - remain_time;
-                // The +1 on the seconds shows 00:00:01 instead of 00:00:00 during the final
-                // second.
-                txt_timer_.text = string.Format("{0:00}:{1:00}:{2:00}", will_time.Hours, will_time.Minutes, will_time.Seconds + 1);
+                System.TimeSpan will_time = cool_time - remain_time + new System.TimeSpan(System.TimeSpan.TicksPerSecond - 1);
+                // A tick short of a second is added, so the time shows rounded up to the whole
+                // second: 00:00:01 during the final second, 00:11:00 with 10:59.4 left, 24:00:00 just
+                // after a spin.
+                txt_timer_.text = string.Format("{0:00}:{1:00}:{2:00}", (int)will_time.TotalHours, will_time.Minutes, will_time.Seconds);
             }
 
             // Elapsed time since the last spin must reach the full 24 hours.

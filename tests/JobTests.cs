@@ -173,7 +173,7 @@ public class JobTests
 		Assert.True(user.gold > gold || game.skin_list.Count > skins);
 		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SPIN_COOL", string.Empty));
 		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1");
-		Assert.Contains("spin_dlg_/txt_timer_: 23:59:", Play.screen);
+		Assert.Matches("spin_dlg_/txt_timer_: (24:00:00|23:59:59)", Play.screen);
 		Assert.False(Play.shown(Play.find<SpinPopup>(), "run_btn_"));
 	}
 
@@ -198,7 +198,7 @@ public class JobTests
 		Play.cmd("press SettingDlg.show_dlg", "wait 1", "press SettingDlg.on_btn_sound_opt false", "press SettingDlg.on_btn_vive_opt false", "press SettingDlg.on_btn_push_opt false");
 		Assert.True(game.is_sound_off);
 		Assert.True(Play.get<bool>(SoundManager.s_Inst, "is_mute_"));
-		Play.cmd("press SettingDlg.on_btn_language_select", "press LanguageSelectDlg.on_btn_language_select 23", "press LanguageSelectDlg.on_btn_ok");
+		Play.cmd("press SettingDlg.on_btn_language_select", "press LanguageSelectDlg.on_btn_language_select 23", "press LanguageSelectDlg.on_btn_ok", "press SettingDlg.on_btn_language_select", "press LanguageSelectDlg.on_btn_language_select 10", "press LanguageSelectDlg.on_btn_language_select 23", "press LanguageSelectDlg.on_btn_ok");
 		Assert.Contains("btn_start_/label: 시작", Play.screen);
 		Assert.Contains("setting_dlg_/language_text_: 한국어", Play.screen);
 		Play.cmd("press SettingDlg.on_btn_review", "press SettingDlg.on_btn_privacy", "press SettingDlg.on_btn_eula", "press SettingDlg.on_btn_restore");

@@ -52,6 +52,19 @@ public class RuleTests
 			Assert.Equal(c.Item3, accel);
 			Assert.False(gear.is_boosting);
 		}
+
+		// The random turn on landing halves per bounce: a quarter of the range on bounce 2.
+		var boat = InGameMgr.inst_.boat;
+		var water = new Collision();
+		typeof(Collision).GetProperty("collider").SetValue(water, Engine.all_objects(true).Select(go => go.GetComponent<Collider>()).First(c => null != c && "water" == c.tag));
+		boat.GetType().GetField("is_jumped_", ANY).SetValue(boat, true);
+		boat.GetType().GetField("bounce_count_", ANY).SetValue(boat, 1);
+		float quarter = json.user_.random_rotate_range_ / 4;
+		UnityEngine.Random.InitState(7);
+		float x = UnityEngine.Random.Range(-quarter, quarter);
+		UnityEngine.Random.InitState(7);
+		call(boat, "OnCollisionEnter", water);
+		Assert.Equal(x, boat.rotate_vec.x);
 	}
 
 	[Fact]
@@ -95,6 +108,9 @@ public class RuleTests
 		Assert.Equal(0, json.get_reward_skin_id_by_level(9));
 		Assert.Equal(0, json.get_reward_skin_id_by_level(25));
 		Assert.Equal(0, json.get_reward_skin_id_by_level(-1));
+
+		var gift = get<List<BoatItemUIData>>(Play.find<BoatScrollUI>(), "item_list_").First(i => Def.SPECIAL_BOAT_ID_START == i.skin_id);
+		Assert.Equal(get<Color>(gift, "special_font_color_"), get<Color>(gift, "name_color_"));
 	}
 
 	[Fact]
@@ -197,6 +213,10 @@ public class RuleTests
 	public void notice_and_gifts_show_until_their_deadline_and_a_seen_notice_until_a_new_one()
 	{
 		Play.launch();
+		// A config that answers at once ends the config wait before its 5 s time-out.
+		Player.launch(Play.data_);
+		Play.cmd("wait 6");
+		Assert.Contains("btn_start_/label", Play.screen);
 		string msg;
 		json.config_ = new Dictionary<string, object> { { "notice", "hello" }, { "notice_limit", day(0) } };
 		Assert.False(json.is_notice_exist(out msg));
@@ -272,17 +292,17 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void push_aimed_at_the_night_moves_to_eight_past_one_the_next_day()
+	public void push_aimed_at_the_night_moves_to_eight_past_one_of_its_morning()
 	{
 		Play.launch();
 		var mgr = InGameMgr.inst_;
 		DateTime tomorrow = DateTime.Today.AddDays(1);
-		// Target time of day → whether it is moved to 08:01 tomorrow.
-		foreach (var c in new[] { Tuple.Create(22.5, false), Tuple.Create(23.2, true), Tuple.Create(7.5, true), Tuple.Create(8.0, false) })
+		// Target hours from tomorrow's midnight → the day from tomorrow whose 08:01 it moves to (-1: not moved).
+		foreach (var c in new[] { Tuple.Create(21.9, -1), Tuple.Create(22.0, 1), Tuple.Create(23.2, 1), Tuple.Create(7.5, 0), Tuple.Create(8.0, -1), Tuple.Create(27.0, 1) })
 		{
 			DateTime now = DateTime.Now;
 			long delay = (long)Math.Ceiling((tomorrow.AddHours(c.Item1) - now).TotalSeconds);
-			long expect = c.Item2 ? (long)(tomorrow.AddHours(8).AddMinutes(1) - now).TotalSeconds : delay;
+			long expect = 0 <= c.Item2 ? (long)(tomorrow.AddDays(c.Item2).AddHours(8).AddMinutes(1) - now).TotalSeconds : delay;
 			long got = (long)call(mgr, "get_next_push_seconds", delay);
 			Assert.InRange(got, expect - 1, expect);
 		}
@@ -329,6 +349,10 @@ public class RuleTests
 		PlayerPrefs.SetString("SPIN_COOL", DateTime.Now.AddHours(-24).AddMinutes(1).ToString(SpinPopup.TIME_FORMAT));
 		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1");
 		Assert.False(get<Button>(spin, "run_btn_").gameObject.activeSelf);
+		// The timer shows the time left rounded up: 10 min 59.4 s shows 00:11:00.
+		spin.GetType().GetField("last_spin_ticks_", ANY).SetValue(spin, DateTime.Now.AddHours(-24).AddSeconds(659.4).Ticks);
+		Play.cmd("wait 1");
+		Assert.Equal("00:11:00", get<Text>(spin, "txt_timer_").text);
 		Play.cmd("press SpinPopup.on_button_close");
 		PlayerPrefs.SetString("SPIN_COOL", DateTime.Now.AddHours(-24).AddSeconds(-2).ToString(SpinPopup.TIME_FORMAT));
 		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1");
