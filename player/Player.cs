@@ -14,7 +14,10 @@ using UnityEngine.UI;
 
 public static class Player
 {
-	/// <summary>The game server stand-in; it outlives relaunches, as a real server would.</summary>
+	/// <summary>
+	/// The game server stand-in, its ranks kept in the data folder; it outlives relaunches with the
+	/// same folder, as a real server would, and another folder starts another one.
+	/// </summary>
 	public static GameServer server_ = null;
 	/// <summary>Set when GAME_SERVER_URL already names a server at the start: none is started then.</summary>
 	static bool external_server_ = false;
@@ -48,9 +51,11 @@ public static class Player
 		Directory.CreateDirectory(_data_path);
 		Application.persistentDataPath = _data_path;
 		Resources.root_path = Path.Combine(find_root(), "Resources");
-		if (null == server_ && !external_server_)
+		string ranks_path = Path.GetFullPath(Path.Combine(_data_path, "server_ranks.json"));
+		if (!external_server_ && (null == server_ || ranks_path != server_.ranks_path))
 		{
-			server_ = GameServer.start(Path.Combine(find_root(), "stubs", "GameServer", "config.json"));
+			if (null != server_) server_.stop();
+			server_ = GameServer.start(Path.Combine(find_root(), "stubs", "GameServer", "config.json"), ranks_path);
 			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server_.base_url);
 		}
 

@@ -244,8 +244,7 @@ public class JobTests
 	[Fact]
 	public void the_ranking_comes_from_the_server_and_shows_its_network_error()
 	{
-		if (null != Player.server_) Player.server_.stop();
-		Player.server_ = null;
+		// A new data folder starts a new server stand-in, so a stopped one is not left to later tests.
 		Play.lobby();
 		Play.tutorial();
 		Assert.Contains("/mgo -> 200", Play.log);
@@ -256,11 +255,19 @@ public class JobTests
 		Assert.Contains("default_item_(Clone)/rank_: 1", Play.screen);
 		Assert.False(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
 
+		// Quit and relaunch: the new server reads the ranks kept in the data folder.
 		Player.server_.stop();
-		Play.lobby();
+		Player.server_ = null;
+		Play.launch(true);
+		Play.cmd("press RankingDlg.show_dlg", "wait 1");
+		Assert.Contains("RankingDlg/my_rank_: 1", Play.screen);
+		Assert.Contains("RankingDlg/my_dist_: 1311.", Play.screen);
+
+		// A relaunch with the same folder keeps the (now stopped) server.
+		Player.server_.stop();
+		Play.launch(true);
 		Play.cmd("press RankingDlg.show_dlg", "wait 1");
 		Assert.True(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
-		Player.server_ = null;
 	}
 
 	[Fact]

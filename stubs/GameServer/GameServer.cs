@@ -1,7 +1,9 @@
 // Stands in for the game's remote config host and its ranking server (Def.get_net_url()), which
 // are not reachable here. A plain stand-in: an HTTP server on loopback. GET of any path ending in
 // "config.json" answers the config file kept beside this file (read at each request); a form POST
-// to "/mgo" answers the rank API (pg=rank_bestscore, pg=rank_realnumber) from ranks kept in memory.
+// to "/mgo" answers the rank API (pg=rank_bestscore, pg=rank_realnumber) from ranks kept in a JSON
+// file (read at the start, written when a score arrives; a missing or empty file means no ranks).
+// The request carries no country: an entry gets the region of the machine that runs the server.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +22,7 @@ public class GameServer
         public string nickname;
         public decimal point;
         public long order;
+        public string country;
     }
 
     public string base_url;
@@ -27,12 +30,18 @@ public class GameServer
     private HttpListener listener_;
     private Thread thread_;
     private string config_path_;
-    private readonly Dictionary<string, RankEntry> ranks_ = new Dictionary<string, RankEntry>();
+    public string ranks_path;
+    private Dictionary<string, RankEntry> ranks_ = new Dictionary<string, RankEntry>();
+    private static readonly JsonSerializerOptions json_options_ = new JsonSerializerOptions { IncludeFields = true };
 
-    public static GameServer start(string _config_path, int _port = 0)
+    public static GameServer start(string _config_path, string _ranks_path, int _port = 0)
     {
         GameServer server = new GameServer();
         server.config_path_ = Path.GetFullPath(_config_path);
+        server.ranks_path = Path.GetFullPath(_ranks_path);
+        string saved = File.Exists(server.ranks_path) ? File.ReadAllText(server.ranks_path) : string.Empty;
+        if (0 < saved.Trim().Length)
+            server.ranks_ = JsonSerializer.Deserialize<Dictionary<string, RankEntry>>(saved, json_options_);
         // HttpListener cannot bind port 0, so a free loopback port is taken from a TcpListener.
         if (0 == _port)
         {
@@ -115,6 +124,9 @@ public class GameServer
                 else if (entry.point < point)
                     entry.point = point;
                 entry.nickname = field("nickname");
+                entry.country = RegionInfo.CurrentRegion.TwoLetterISORegionName.ToLowerInvariant();
+                Directory.CreateDirectory(Path.GetDirectoryName(ranks_path));
+                File.WriteAllText(ranks_path, JsonSerializer.Serialize(ranks_, json_options_));
                 return new Dictionary<string, object> { { "result", "success" } };
             }
             else if ("rank_realnumber" == pg)
@@ -128,7 +140,7 @@ public class GameServer
                 for (int i = 0; i < Math.Min(number, sorted.Count); i++)
                 {
                     top.Add(new Dictionary<string, object> { { "rank", i + 1 }, { "nickname", sorted[i].Value.nickname },
-                        { "accPoint", point_text(sorted[i].Value.point) }, { "country", "kr" } });
+                        { "accPoint", point_text(sorted[i].Value.point) }, { "country", sorted[i].Value.country } });
                 }
                 Dictionary<string, object> data = new Dictionary<string, object> { { "rank", mine + 1 },
                     { "accPoint", mine < 0 ? "0" : point_text(sorted[mine].Value.point) }, { "top", top } };
