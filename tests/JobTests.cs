@@ -8,8 +8,10 @@ using Xunit;
 /// One test a job, through the player's scenes, frames and commands. The Util helpers (job 18)
 /// are RuleTests' gold formats and rock-paper-scissors tests; the upgrades' max level is there too.
 /// </summary>
-public class JobTests
+public class JobTests : IDisposable
 {
+	public void Dispose() { Play.clean(); }
+
 	static UserInfo user { get { return JsonDataMgr.inst_.user_; } }
 	static GameSaveInfo game { get { return JsonDataMgr.inst_.game_; } }
 	static InGameUIMgr ui { get { return InGameUIMgr.inst_; } }

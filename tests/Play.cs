@@ -14,15 +14,26 @@ public static class Play
 {
 	public static string data_;
 	static StringWriter log_;
+	static List<string> made_ = new List<string>();
 
 	/// <summary>Launches (a relaunch keeps the saves of the same folder) and waits for the lobby.</summary>
 	public static void launch(bool _keep_saves = false)
 	{
-		if (!_keep_saves || null == data_) data_ = Path.Combine(Path.GetTempPath(), "boat_test_" + Guid.NewGuid().ToString("N"));
+		if (!_keep_saves || null == data_) made_.Add(data_ = Path.Combine(Path.GetTempPath(), "boat_test_" + Guid.NewGuid().ToString("N")));
 		log_ = new StringWriter();
 		Console.SetOut(log_);
 		Player.launch(data_);
 		cmd("wait 12");
+	}
+
+	/// <summary>Stops the server the test's launches started and deletes the save folders they made.</summary>
+	public static void clean()
+	{
+		if (null != Player.server_) Player.server_.stop();
+		Player.server_ = null;
+		foreach (var dir in made_) if (Directory.Exists(dir)) Directory.Delete(dir, true);
+		made_.Clear();
+		data_ = null;
 	}
 
 	/// <summary>Player commands; a script exception or a refused press fails the test.</summary>

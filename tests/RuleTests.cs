@@ -8,8 +8,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The rules the jobs rest on: thresholds, formulas, tables, save strings, deadlines.</summary>
-public class RuleTests
+public class RuleTests : IDisposable
 {
+	public void Dispose() { Play.clean(); }
+
 	const BindingFlags ANY = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 	static T get<T>(object _o, string _name) { return (T)_o.GetType().GetField(_name, ANY).GetValue(_o); }
 	static object call(object _o, string _name, params object[] _args) { return _o.GetType().GetMethod(_name, ANY).Invoke(_o, _args); }
