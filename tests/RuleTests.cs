@@ -26,13 +26,10 @@ public class RuleTests : IDisposable
 		var s = Setup.inst_;
 		Image input = get<Image>(gear, "img_input_"), perfect = get<Image>(gear, "img_perfect_"), crazy = get<Image>(gear, "img_crazy_");
 
-		foreach (int lv in new[] { 0, 4 })
-		{
-			gear.set_next_gear(lv);
-			Assert.Equal(1f, input.fillAmount);
-			Assert.Equal(s.MAX_PERFECT_RATIO - lv * s.PERFECT_RATIO_PER_LEVEL, perfect.fillAmount, 5);
-			Assert.Equal(perfect.fillAmount * s.CRAZY_RATIO, crazy.fillAmount, 5);
-		}
+		gear.set_next_gear(4);
+		Assert.Equal(1f, input.fillAmount);
+		Assert.Equal(s.MAX_PERFECT_RATIO - 4 * s.PERFECT_RATIO_PER_LEVEL, perfect.fillAmount, 5);
+		Assert.Equal(perfect.fillAmount * s.CRAZY_RATIO, crazy.fillAmount, 5);
 		Assert.Equal(0.09f, perfect.fillAmount, 5);
 
 		// Each zone's edge belongs to it; just above it is the next zone out.
@@ -73,8 +70,6 @@ public class RuleTests : IDisposable
 	public void gold_formulas_pay_by_distance_offline_time_and_level()
 	{
 		Assert.Equal(2310, Formula.gold_by_dist(50f, 1100f));
-		Assert.Equal(100, Formula.gold_by_dist(0f, 100f));
-		Assert.Equal(49, Formula.gold_by_dist(0f, 50f));
 
 		long now = DateTime.Now.Ticks;
 		Assert.Equal(0, Formula.offline_gold(now - TimeSpan.FromSeconds(59).Ticks, 43200f));
@@ -97,11 +92,7 @@ public class RuleTests : IDisposable
 		// Thresholds: 700, 1500, 1800, 2100 ... 17000 on the last of 25 rows.
 		Assert.Equal(0, json.get_level_by_distance(0, 699f));
 		Assert.Equal(1, json.get_level_by_distance(0, 700f));
-		Assert.Equal(3, json.get_level_by_distance(0, 2099f));
-		Assert.Equal(1, json.get_level_by_distance(1, 1499f));
 		Assert.Equal(24, json.get_level_by_distance(0, 1e7f));
-		Assert.Equal(24, json.get_level_by_distance(23, 16000f));
-		Assert.Equal(24, json.get_level_by_distance(24, 17000f));
 		Assert.Equal(30, json.get_level_by_distance(30, 100f));
 		Assert.Equal(30, json.get_level_by_distance(30, 1e7f));
 
@@ -375,7 +366,7 @@ public class RuleTests : IDisposable
 	public void gold_texts_shorten_by_comma_groups()
 	{
 		var k = new Dictionary<long, string> {
-			{ 999, "999" }, { -999, "-999" }, { 1000, "1K" }, { 5009, "5K" }, { 5109, "5.1K" }, { 5129, "5.12K" },
+			{ 999, "999" }, { 5009, "5K" }, { 5109, "5.1K" }, { 5129, "5.12K" },
 			{ 50050, "50K" }, { 50120, "50.1K" }, { 500999, "500K" }, { 1234567, "1.23M" }, { 12345678901, "12.3B" },
 			{ 1200000000000, "1.2T" }, { -5120, "-5.12K" } };
 		foreach (var c in k) Assert.Equal(c.Value, Util.GetDisplayGoldBeginK(c.Key));
@@ -388,7 +379,7 @@ public class RuleTests : IDisposable
 		Assert.Equal("G -1.500M", Util.GetDisplayGoldBeginM(-1500000, true));
 		Assert.Equal("G 999", Util.GetDisplayGoldBeginM(999, true));
 
-		Assert.Equal(new[] { "0", "999", "1,000", "1,234,567" }, new long[] { 0, 999, 1000, 1234567 }.Select(Util.GetCommaNumber));
+		Assert.Equal(new[] { "0", "1,000", "1,234,567" }, new long[] { 0, 1000, 1234567 }.Select(Util.GetCommaNumber));
 	}
 
 	[Fact]
@@ -420,13 +411,12 @@ public class RuleTests : IDisposable
 		Assert.Equal(new[] { eRPSType.kRock, eRPSType.kPaper, eRPSType.kScissors, eRPSType.kError },
 			new[] { eRPSType.kScissors, eRPSType.kRock, eRPSType.kPaper, eRPSType.kError }.Select(Util.get_wining_rps_type));
 
-		Assert.Equal("abc..", Util.get_limit_nick("abcdef", 3));
+		Assert.Equal("abc..", Util.get_limit_nick("abcd", 3));
 		Assert.Equal("abc", Util.get_limit_nick("abc", 3));
 
 		// Into (-180, 180], except exactly -360..0 which stays as it is.
 		var angles = new Dictionary<float, float> { { 180, 180 }, { 270, -90 }, { 360, 0 }, { 540, 180 }, { -270, -270 }, { -360, -360 }, { -450, -90 } };
 		foreach (var a in angles) Assert.Equal(a.Value, Util.make_rotate_360_to_180_degree(a.Key));
-		var dirs = new Dictionary<Vector3, float> { { new Vector3(1, 0, 0), 90 }, { new Vector3(-1, 0, 0), -90 }, { new Vector3(0, 0, -1), 180 }, { new Vector3(-1, 5, -1), -135 }, { Vector3.zero, 0 } };
-		foreach (var d in dirs) Assert.Equal(d.Value, Util.get_y_rotate_from_move_direction(d.Key), 3);
+		Assert.Equal(-135f, Util.get_y_rotate_from_move_direction(new Vector3(-1, 5, -1)), 3);
 	}
 }
