@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -65,23 +67,78 @@ public class JobTests : IDisposable
 		Play.lobby();
 		Play.tutorial();
 		Play.cmd("press ResultUI.on_btn_gold_get", "wait 10", "press BoatSelectUI.on_btn_open_ui", "wait 1");
-		long gold = user.gold;
+		var s = Setup.inst_;
+		var boat = InGameMgr.inst_.boat;
+		Func<float> speed = () => boat.cur_speed;
+		Func<float> balance = () => BalanceGuide.get_boat_balance_range(boat.transform, boat.boat_ani.transform);
+		Func<float, string> pitch = rate => "drag " + (int)Math.Round(boat.rotate_vec.z / 0.3f) + " " + (int)Math.Round((rate - boat.rotate_vec.x) / 0.3f);
+		Func<int, string> grades = from => string.Concat(Regex.Matches(Play.log.Substring(from), @"\[FA\] game_landing .*Landinggrade=(\w)").Select(m => m.Groups[1].Value));
+		long gold = user.gold, bonus = Formula.balance_landing_bonus();
 		float currency = JsonDataMgr.inst_.lv_obj_.Getcurrency(user.level);
-		Play.round(user.max_gear_cnt_);
-		Assert.Contains("Geargrade=3", Play.log);
-		Assert.Contains("Landinggrade=", Play.log);
-		Assert.Equal(eGameState.kResultWin, InGameMgr.inst_.game_state);
-		float dist = InGameMgr.inst_.boat.total_move;
-		Assert.True(dist > 1000f);
-		int reward = Formula.gold_by_dist(currency, dist);
-		Assert.Contains("result_/txt_gold_: " + Util.GetDisplayGoldBeginM(reward), Play.screen);
-		long landed = user.gold - gold;
-		Play.cmd("press ResultUI.on_btn_ad_gold", "wait 3");
-		Assert.Equal(gold + landed + reward * 2, user.gold);
+		int log = Play.log.Length;
 
-		Play.cmd("wait 6", "press BoatSelectUI.on_btn_open_ui", "press InGameUIMgr.on_btn_start_play", "wait 4");
+		// Round 1. A perfect tap moves the boat at PERFECT_ACCEL times its speed for boost_sec_; at the end
+		// BOOST_SPEED_SAVE_RATIO of the boost is kept in the speed.
+		UnityEngine.Random.InitState(15);
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 3");
+		float v = boat.cur_speed + user.speed_accel_ * 0.02f, z = boat.total_move, tapped = Time.time;
+		Play.cmd("tap");
+		Assert.Contains("Geargrade=3", Play.log.Substring(log));
+		Assert.Equal(v * s.PERFECT_ACCEL * 0.02f, boat.total_move - z, 0.001f);
+		float boosted = Play.until(() => 1f == boat.cur_boost, speed);
+		Assert.InRange(Time.time, tapped + user.boost_sec_, tapped + user.boost_sec_ + 0.021f);
+		Assert.Equal(boosted * (1f + s.PERFECT_ACCEL * s.BOOST_SPEED_SAVE_RATIO) + user.speed_accel_ * 0.02f, boat.cur_speed, 0.001f);
+		// A good tap, 2.05 s into the second gauge: GOOD_ACCEL.
+		Play.cmd("wait 2.05");
+		v = boat.cur_speed + user.speed_accel_ * 0.02f; z = boat.total_move;
+		Play.cmd("tap");
+		Assert.Contains("Geargrade=2", Play.log.Substring(log));
+		Assert.Equal(v * s.GOOD_ACCEL * 0.02f, boat.total_move - z, 0.001f);
+		Play.cmd("wait 3.36", "tap", "wait 3.06", "tap");
+
+		// The board, shown once the last boost ends, launches the boat out of the water.
+		Play.until(() => 2f < boat.transform.localPosition.y, speed);
+		Assert.True(2f < boat.transform.localPosition.y && ObjectMgr.inst_.jump_board_.active_self);
+		// A drag in the air turns the boat (a pixel: 0.3 degrees a second): this one stops the launch's
+		// random spin, so the boat lands level.
+		Play.cmd(pitch(0f));
+		Assert.True(0.2f > boat.rotate_vec.magnitude);
+		// Landing: the speed drops to BOUND_SPEED_SUB_RATIO of itself and gains the balance times
+		// landing_bonus_ (less the frame's slowdown).
+		float landing = Play.until(() => 0 < Play.get<int>(boat, "bounce_count_"), speed);
+		Assert.True(s.BOUNCE_BALANCE <= balance());
+		Assert.Equal((landing * s.BOUND_SPEED_SUB_RATIO + balance() * user.landing_bonus_) * (1f + s.STOP_ACCEL_RATIO * 0.02f), boat.cur_speed, 0.01f);
+		Play.cmd("wait 20");
+		Assert.Equal(eGameState.kResultWin, InGameMgr.inst_.game_state);
+		// Both landings that count are balanced: graded Y, each pays the balance bonus.
+		Assert.Equal("YY", grades(log));
+		Assert.Equal(gold + 2 * bonus, user.gold);
+		int reward = Formula.gold_by_dist(currency, boat.total_move);
+		Assert.Contains("result_/txt_gold_: " + Util.GetDisplayGoldBeginM(reward), Play.screen);
+		Play.cmd("press ResultUI.on_btn_ad_gold", "wait 3");
+		Assert.Equal(gold + 2 * bonus + reward * 2, user.gold);
+
+		// Round 2. Drags that pitch the nose up 60 degrees: unbalanced landings, graded N, pay nothing.
+		Play.cmd("wait 6", "press BoatSelectUI.on_btn_open_ui");
+		UnityEngine.Random.InitState(15);
+		gold = user.gold;
+		log = Play.log.Length;
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "wait 3", "tap", "wait 3.8", "tap", "wait 3.36", "tap", "wait 3.06", "tap");
+		Play.until(() => 2f < boat.transform.localPosition.y, speed);
+		Play.cmd(pitch(60f), "wait 1");
+		Play.cmd(pitch(0f), "wait 30");
+		Assert.Equal(eGameState.kResultWin, InGameMgr.inst_.game_state);
+		Assert.True(s.BOUNCE_BALANCE > balance());
+		Assert.Equal("NN", grades(log));
+		Assert.Equal(gold, user.gold);
+
+		// Round 3. Quick taps leave the boat too slow to reach the board: it stops short, never jumps, loses.
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 10");
+		log = Play.log.Length;
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "tap", "tap", "tap", "tap", "wait 5");
 		Assert.Equal(eGameState.kResultLose, InGameMgr.inst_.game_state);
-		Assert.Contains("Result=N", Play.log);
+		Assert.True(!boat.is_jump && ObjectMgr.inst_.jump_board_.active_self);
+		Assert.Contains("Result=N", Play.log.Substring(log));
 	}
 
 	[Fact]

@@ -57,6 +57,18 @@ public static class Play
 		Assert.Contains("Not on screen: ", log_.ToString().Substring(from));
 	}
 
+	/// <summary>Runs single frames until _done holds (at most _seconds); returns _seen as it was before the last frame.</summary>
+	public static float until(Func<bool> _done, Func<float> _seen, float _seconds = 20f)
+	{
+		float before = _seen();
+		for (float t = 0f; !_done() && t < _seconds; t += 0.02f)
+		{
+			before = _seen();
+			cmd("wait 0.02");
+		}
+		return before;
+	}
+
 	public static string log { get { return log_.ToString(); } }
 	public static string screen { get { return string.Join("\n", Player.screen()); } }
 	public static T get<T>(object _owner, string _field)
