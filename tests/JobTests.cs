@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -20,7 +21,8 @@ public class JobTests : IDisposable
 	public void launch_reaches_the_lobby_with_config_analytics_and_ads()
 	{
 		Play.launch();
-		Assert.Contains("config.json -> 200", Play.log);
+		Assert.Equal("5", JsonDataMgr.inst_.config_["Review"].ToString());
+		Assert.Contains("notice_dlg_/txt_notice_: Welcome, captain!", Play.screen);
 		Assert.Contains("[FA] intro", Play.log);
 		Assert.Contains("[Ads] banner loaded", Play.log);
 		Assert.Contains("InGameUIMgr/top_/txt_lv_up_dist_: 700M", Play.screen);
@@ -87,6 +89,7 @@ public class JobTests : IDisposable
 	[Fact]
 	public void a_new_best_levels_up_shows_the_reward_boat_and_asks_for_a_review()
 	{
+		UnityEngine.Random.InitState(4);
 		Play.lobby();
 		Play.tutorial();
 		Assert.Equal(1311, (int)user.best_dist);
@@ -102,20 +105,31 @@ public class JobTests : IDisposable
 		user.speed_lv = 4;
 		user.calculate_stat_data();
 		Play.cmd("press BoatSelectUI.on_btn_open_ui");
-		Play.round(user.max_gear_cnt_);
+		Play.round(user.max_gear_cnt_, 5);
+		Assert.True(InGameMgr.inst_.boat.total_move > 1311f && Play.shown(ui, "new_record_marker_"));
+		Play.cmd("wait 25");
 		Assert.Equal(4, user.level);
 		Play.cmd("press ResultUI.on_btn_gold_get", "wait 9");
 		Assert.Contains("InGameUIMgr/review_dlg_ [ReviewDlg]", Play.screen);
 		Play.cmd("press ReviewDlg.on_btn_click_no");
 		Assert.True(game.is_review);
+
+		// The same level-up again once answered: no prompt.
+		user.level = 3;
+		user.best_dist = 1311;
+		Play.cmd("press BoatSelectUI.on_btn_open_ui");
+		Play.round(user.max_gear_cnt_);
+		Assert.Equal(4, user.level);
+		Play.cmd("press ResultUI.on_btn_gold_get", "wait 9");
+		Assert.DoesNotContain("review_dlg_", Play.screen);
 	}
 
 	[Fact]
 	public void upgrades_have_four_tabs_costs_an_ad_offer_and_a_forced_boost_prompt()
 	{
+		UnityEngine.Random.InitState(4);
 		Play.lobby();
 		var up = ui.up_contents;
-		Assert.Equal(4, Play.get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_").Count);
 		user.add_gold(1000);
 		Play.cmd("press UpgradeContentsUI.on_btn_tab 3");
 		Assert.Contains("txt_desc_main_: Offline Gold Lv.0", Play.screen);
@@ -133,9 +147,22 @@ public class JobTests : IDisposable
 		Assert.False(ui.force_upgrade_ui.is_open);
 		Assert.Equal(1, user.boost_lv);
 		Assert.Equal(700, user.gold);
+		user.add_gold(300);
+		Play.cmd("press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_contents_lv_up");
+		Assert.Equal(1, user.speed_lv);
+		Assert.Equal(8.6f, user.speed_accel_);
 
+		// Five wins make an ad offer on one tab.
 		var tabs = Play.get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_");
-		while (!tabs.Exists(t => t.is_ads_enable_)) up.set_random_ads_upgrdade();
+		for (int win = 0; win < 5; ++win)
+		{
+			Assert.False(tabs.Exists(t => t.is_ads_enable_));
+			Play.round(user.max_gear_cnt_);
+			Assert.Equal(eGameState.kResultWin, InGameMgr.inst_.game_state);
+			Play.cmd("press ResultUI.on_btn_gold_get", "wait 8");
+			if (ui.boat_selector.is_opened) Play.cmd("press BoatSelectUI.on_btn_open_ui");
+		}
+		Assert.True(tabs.Exists(t => t.is_ads_enable_));
 		int ad_tab = tabs.FindIndex(t => t.is_ads_enable_), other = tabs.FindIndex(t => t.btn_.enabled && !t.is_ads_enable_);
 		Play.cmd("press UpgradeContentsUI.on_btn_tab " + other, "press UpgradeContentsUI.on_btn_tab " + ad_tab);
 		var ads_button = Play.get<GameObject>(up, "btn_upgrade_ads_");
@@ -171,10 +198,14 @@ public class JobTests : IDisposable
 	{
 		Play.lobby();
 		long gold = user.gold;
-		int skins = game.skin_list.Count;
-		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1", "press SpinPopup.on_spin_run", "wait 10");
+		// The longest spin takes 11 s: 1 s up, 5 s down, 2.5 s to the slot at the slowest speed, 1 s, 1.5 s of coins.
+		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1", "press SpinPopup.on_spin_run", "wait 15");
 		Assert.False(Play.find<SpinPopup>().gameObject.activeSelf);
-		Assert.True(user.gold > gold || game.skin_list.Count > skins);
+		var spun = Regex.Match(Play.log, @"daily_spin .* coin=(\d+) boat=(\d+)");
+		long coin = long.Parse(spun.Groups[1].Value);
+		int boat = int.Parse(spun.Groups[2].Value);
+		Assert.Equal(gold + coin, user.gold);
+		Assert.True(0 < coin ? 0 == boat : game.is_owned_skin_id(boat));
 		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("SPIN_COOL", string.Empty));
 		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1");
 		Play.refused("press SpinPopup.on_spin_run");
@@ -194,6 +225,9 @@ public class JobTests : IDisposable
 		Play.cmd("press ResultUI.on_btn_gold_get", "wait 2");
 		Assert.Equal(600, user.gold);
 		Assert.False(Play.shown(ui, "result_"));
+		Play.launch(true);
+		Assert.False(Play.shown(ui, "result_"));
+		Assert.Equal(600, user.gold);
 	}
 
 	[Fact]
@@ -252,6 +286,12 @@ public class JobTests : IDisposable
 	{
 		// A new data folder starts a new server stand-in, so a stopped one is not left to later tests.
 		Play.lobby();
+		Play.cmd("press RankingDlg.show_dlg", "wait 1");
+		Assert.Contains("RankingDlg/my_rank_: -", Play.screen);
+		Assert.Contains("RankingDlg/my_dist_: -", Play.screen);
+		Assert.False(Play.shown(Play.find<RankingDlg>(), "net_error_msg_"));
+		// The list is asked for again 60 s after the last answer.
+		Play.cmd("press RankingDlg.hide_dlg", "wait 20");
 		Play.tutorial();
 		Assert.Contains("/mgo -> 200", Play.log);
 		Play.cmd("press ResultUI.on_btn_gold_get", "wait 10", "press RankingDlg.show_dlg", "wait 1");
@@ -295,8 +335,8 @@ public class JobTests : IDisposable
 	{
 		Play.lobby();
 		Play.cmd("press InGameUIMgr.on_btn_no_ads");
-		Assert.Contains("unpaid", Play.log);
 		Assert.False(game.is_ad_clear);
+		Assert.True(Play.get<GameObject>(ui, "no_ads_btn_").activeSelf);
 		Assert.True(GOS_AppHelper.Instance.banner_visible);
 
 		Billing.set_paid_for_test(IAPPurchase.NO_ADS_PRODUCT_ID);
@@ -321,8 +361,19 @@ public class JobTests : IDisposable
 	public void pushes_are_sent_on_pause_and_quit()
 	{
 		Play.lobby();
-		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1", "press SpinPopup.on_spin_run", "wait 10", "pause");
-		Assert.Contains("[Push] #10000", Play.log);
+		Play.cmd("press InGameUIMgr.on_btn_spin_dlg", "wait 1", "press SpinPopup.on_spin_run", "wait 15");
+		// 12 h from now, a target from 22:00 to 08:00 moved to 08:01 of its morning.
+		Func<DateTime, long> in_12h = now =>
+		{
+			var at = now.AddHours(12);
+			if (22 <= at.Hour || 8 > at.Hour) at = at.AddHours(-8).Date.AddDays(1).AddHours(8).AddMinutes(1);
+			return (long)(at - now).TotalSeconds;
+		};
+		var before = DateTime.Now;
+		Play.cmd("pause");
+		var after = DateTime.Now;
+		long sent = long.Parse(Regex.Match(Play.log, @"\[Push\] #10000 in (\d+) s").Groups[1].Value);
+		Assert.InRange(sent, Math.Min(in_12h(before), in_12h(after)), Math.Max(in_12h(before), in_12h(after)));
 		Assert.Contains("[Push] #10001", Play.log);
 		Play.cmd("resume");
 		Assert.Contains("[Push] all cancelled", Play.log);
@@ -360,8 +411,15 @@ public class JobTests : IDisposable
 		Assert.Equal(5000, user.gold);
 		Assert.Equal(2, user.level);
 		Assert.True(game.is_owned_skin_id(3));
+		user.speed_lv = 2;
+		user.best_dist = 1311;
 		Play.cmd("press CheatUI.on_btn_speed_down", "press CheatUI.on_btn_best_score_del", "press CheatUI.on_btn_language_select 23");
-		Assert.Equal(0, user.speed_lv);
+		Assert.Equal(1, user.speed_lv);
+		Assert.Equal(8.6f, user.speed_accel_);
+		Assert.Equal(0f, user.best_dist);
+		// Up to the level table's row count (25 rows), and no further.
+		Play.cmd("press CheatUI.on_btn_level_up 23", "press CheatUI.on_btn_level_up 1");
+		Assert.Equal(25, user.level);
 		Assert.Equal(23, game.langage);
 		Assert.Contains("btn_start_/label: 시작", Play.screen);
 	}

@@ -83,12 +83,12 @@ public static class Play
 		cmd("press InGameUIMgr.on_btn_start_play", "wait 4", "tap", "wait 5", "tap", "wait 5", "tap", "wait 6", "drag 0 100", "wait 20");
 	}
 
-	/// <summary>A round of well-timed taps for the given number of gears, waited to its result.</summary>
-	public static void round(int _gears)
+	/// <summary>A round of well-timed taps for the given number of gears, waited to its result (or _wait seconds after the last tap).</summary>
+	public static void round(int _gears, float _wait = 30)
 	{
 		cmd("press InGameUIMgr.on_btn_start_play", "wait 3", "tap");
 		var waits = new[] { "wait 3.8", "wait 3.36", "wait 3.06", "wait 2.86", "wait 2.68" };
 		for (int i = 1; i < _gears; ++i) cmd(waits[i - 1], "tap");
-		cmd("wait 30");
+		cmd("wait " + _wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
 	}
 }
