@@ -231,6 +231,9 @@ public static class Player
 		if (null != top) top.OnPointerDown(new BaseEventData());
 	}
 
+	/// <summary>Where an opener's path starts: the in-game UI, not the hidden dialog.</summary>
+	const string OPENER_ROOT = "InGameUIMgr.";
+
 	/// <summary>
 	/// The button of each handler whose button the game's code hides or disables, as the path of
 	/// fields (or child names) from the handler's component; [] picks the row of the press's
@@ -260,13 +263,14 @@ public static class Player
 		int index = name.Length > 1 ? int.Parse(name[1].TrimEnd(']')) : 0;
 		string path;
 		buttons_.TryGetValue(name[0] + "." + parts[1], out path);
-		bool opener = null != path && path.StartsWith("InGameUIMgr.");
+		bool opener = null != path && path.StartsWith(OPENER_ROOT);
+		if (opener) path = path.Substring(OPENER_ROOT.Length);
 		var all = Engine.all_objects(opener).SelectMany(go => go.GetComponents<Component>()).Where(c => c.GetType().Name == name[0]).ToList();
 		var comp = all.Count > index ? all[index] : null;
 		object button = opener ? InGameUIMgr.inst_ : comp;
 		if (null != comp && null != path)
 		{
-			foreach (var f in (opener ? path.Substring(12) : path).Split('.'))
+			foreach (var f in path.Split('.'))
 			{
 				button = button is GameObject ? Util.find_game_object((GameObject)button, f) : field<object>(button, f.TrimEnd('[', ']'));
 				if (f.EndsWith("[]")) button = ((System.Collections.IList)button)[int.Parse(_args[0])];

@@ -125,7 +125,6 @@ public class GameServer
                     entry.point = point;
                 entry.nickname = field("nickname");
                 entry.country = RegionInfo.CurrentRegion.TwoLetterISORegionName.ToLowerInvariant();
-                Directory.CreateDirectory(Path.GetDirectoryName(ranks_path));
                 File.WriteAllText(ranks_path, JsonSerializer.Serialize(ranks_, json_options_));
                 return new Dictionary<string, object> { { "result", "success" } };
             }
