@@ -339,10 +339,10 @@ public class BoatSelectUI : UIMenuSequence
         else
         {
             // The window is hidden only after the slide-out ends, so the close animation stays
-            // visible.
+            // visible, and not when it was opened again meanwhile.
             Sequence mySequence = DOTween.Sequence();
             mySequence.Append(this.select_window_.DOLocalMoveY(this.window_start_y_, TWEEN_DURATION));
-            mySequence.AppendCallback(() => this.select_window_.gameObject.SetActive(false));
+            mySequence.AppendCallback(() => this.select_window_.gameObject.SetActive(this.is_open_));
             mySequence.Play();
 
             this.level_info_.SetActive(false);

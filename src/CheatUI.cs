@@ -120,9 +120,8 @@ public class CheatUI : MonoBehaviour
         int _rand = UnityEngine.Random.Range(0, count);
 
         boat_rewards_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id(_rand));
-        // Element 0 is always given, so after the first press later presses give that first skin
-        // again while the list keeps growing.
-        int reward_skin = boat_rewards_[0];
+        // The skin just rolled is the last element; earlier ones may still wait for their show.
+        int reward_skin = boat_rewards_[boat_rewards_.Count - 1];
 
         JsonDataMgr.inst_.game_.add_skin(reward_skin);
         JsonDataMgr.inst_.game_.save_game_info();

@@ -19,14 +19,13 @@ public class ForceBoostUpgradeUI : UIMenuSequence
         this.gameObject.SetActive(false);
     }
     /// <summary>
-    /// The contents are moved under their parent and shown once here, and the banner ad is hidden
-    /// while this prompt exists.
+    /// The contents are moved under their parent and shown once here; the banner ad is hidden on
+    /// each show of this prompt.
     /// </summary>
     void Start()
     {
         this.force_upgrade_contents_.SetParent(this.force_upgrade_parent_);
         this.force_upgrade_contents_.gameObject.SetActive(true);
-        TORREREN_AppHelper.Instance.SetVisibleBannerAds(false);
     }
 
     #region functions
@@ -34,6 +33,7 @@ public class ForceBoostUpgradeUI : UIMenuSequence
     {
         base.set_last_menu();
         this.gameObject.SetActive(true);
+        TORREREN_AppHelper.Instance.SetVisibleBannerAds(false);
 
         this.force_upgrade_cost_.text =
             Util.GetDisplayGoldBeginM(JsonDataMgr.inst_.lv_boost_.Getgold_cost(JsonDataMgr.inst_.user_.boost_lv), false);

@@ -152,7 +152,8 @@ public class InGameMgr : MonoBehaviour {
 
     /// <summary>
     /// On resume, the reminders scheduled at pause are cancelled and offline gold is checked. On
-    /// pause, any check still waiting for Ready is stopped before exit_time is written again.
+    /// pause, any check still waiting for Ready is stopped; the exit_time it has not paid yet is
+    /// kept for the next check, and only an exit already paid is written anew.
     /// </summary>
     private void OnApplicationPause(bool _pause) {
         if (!_pause) {
@@ -170,7 +171,9 @@ public class InGameMgr : MonoBehaviour {
 
             // Saved explicitly so the exit time survives if the app is killed while paused.
             // check_offline_gold_reward reads it on the next resume or load.
-            PlayerPrefs.SetString(@"exit_time", DateTime.Now.ToString());
+            if (!PlayerPrefs.HasKey(@"exit_time")) {
+                PlayerPrefs.SetString(@"exit_time", DateTime.Now.ToString());
+            }
             PlayerPrefs.Save();
 
             // The pause dialog is shown only while a round is actively in play.
@@ -190,7 +193,9 @@ public class InGameMgr : MonoBehaviour {
         send_spin_cool_push();        
         Util.AppLog("App_Close","","");
 
-        PlayerPrefs.SetString(@"exit_time", DateTime.Now.ToString());
+        if (!PlayerPrefs.HasKey(@"exit_time")) {
+            PlayerPrefs.SetString(@"exit_time", DateTime.Now.ToString());
+        }
         PlayerPrefs.Save();
 
         Debug.Log(@"Offline App Quit");
@@ -274,11 +279,6 @@ public class InGameMgr : MonoBehaviour {
 
         if (!string.IsNullOrEmpty(str_time))
         {
-            // The key is removed before the reward is computed, so each exit is paid only once.
-            // This matters because this coroutine is started both on loading and on every resume.
-            PlayerPrefs.DeleteKey(@"exit_time");
-            PlayerPrefs.Save();
-
             // Parsed with the current culture, the same one DateTime.Now.ToString used when the
             // value was saved.
             DateTime last_time = DateTime.Parse(str_time);
@@ -293,6 +293,11 @@ public class InGameMgr : MonoBehaviour {
             while (eGameState.kReady != game_state_ && 20 < gold) {
                 yield return null;
             }
+
+            // The key is removed once the reward is due, so each exit is paid only once; a pause
+            // that stops the wait above leaves it to the check started on resume.
+            PlayerPrefs.DeleteKey(@"exit_time");
+            PlayerPrefs.Save();
 
             if (20 < gold) {
                 InGameUIMgr.inst_.show_offline_reward(gold);
@@ -538,7 +543,7 @@ public class InGameMgr : MonoBehaviour {
 
         road_mgr_.on_load_game();
 
-        StartCoroutine(check_offline_gold_reward());
+        offline_gold_check_run_ = StartCoroutine(check_offline_gold_reward());
     }
 
     void on_change_state_ready()

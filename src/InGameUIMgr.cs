@@ -77,11 +77,11 @@ public class InGameUIMgr : MonoBehaviour {
         }
 
         //UI Position
-        float up_correctoy = Screen.safeArea.y / Screen.height;
-        // Fractions of the screen lost to the safe-area insets at the bottom and top, scaled by
-        // the 1280-unit reference height. E.g. safeArea.y = 80 on a 2000 px screen gives 0.04, so
-        // elements shift by 51.2 units.
-        float down_correctoy = 1f - ((Screen.safeArea.y + Screen.safeArea.height) / Screen.height);
+        float up_correctoy = 1f - ((Screen.safeArea.y + Screen.safeArea.height) / Screen.height);
+        // Fractions of the screen lost to the safe-area insets at the top and bottom (safeArea.y
+        // counts from the bottom), scaled by the 1280-unit reference height. E.g. safeArea.y = 80
+        // on a 2000 px screen gives 0.04, so bottom elements shift by 51.2 units.
+        float down_correctoy = Screen.safeArea.y / Screen.height;
         foreach (var trans in rt_top_)
         {
             // Top-anchored elements move down by the inset, so the offset is negative.

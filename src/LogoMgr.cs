@@ -59,7 +59,7 @@ public class LogoMgr : MonoBehaviour
     /// <summary>
     /// Shrinks contents_ by both safe-area gaps and shifts it by half their difference, scaled to a
     /// 1280-unit reference height. Example: height 2436, safe y 102, safe height 2256 gives 53.6
-    /// and 41.0 units, so a shift of -6.3 and a height change of -94.6.
+    /// units at the bottom and 41.0 at the top, so a shift of 6.3 up and a height change of -94.6.
     /// </summary>
     private void SetSafeAreaUI()
     {
@@ -67,15 +67,16 @@ public class LogoMgr : MonoBehaviour
         Rect safe_area = Screen.safeArea;
         float safe_top = 0;
         float app_bottom = 0;
+        // safe_area.y is the gap at the bottom; the top gap is what lies above the safe area.
         if (0 < safe_area.y)
         {
-            safe_top = (safe_area.y / height) * 1280f;
+            app_bottom = (safe_area.y / height) * 1280f;
         }
 
         if (0 > (safe_area.y + safe_area.height) - height)
         {
             float empty_height = (height - (safe_area.y + safe_area.height));
-            app_bottom = (empty_height / height) * 1280f;
+            safe_top = (empty_height / height) * 1280f;
         }
 
         if (0 < app_bottom ||

@@ -53,6 +53,11 @@ public class PauseDlg : UIMenuSequence
     #region event
     public void on_btn_resume()
     {
+        // As with home, resuming waits for the open tween, which hide_dlg would refuse.
+        if ( false == Def.is_tween_complete(this.gameObject) )
+        {
+            return;
+        }
         SoundManager.s_Inst.PlayEffect(ObjectMgr.inst_.cam_pos, "Sound/Button_click", false, 0.6f);
         this.hide_dlg();
         InGameMgr.inst_.boat.on_resume();

@@ -186,8 +186,9 @@ public class ResultUI : UIMenuSequence {
     {
         if (gameObject.activeSelf)
         {
-            // Back-press during the closing delay is ignored; otherwise it acts as Collect.
-            if (is_closeing_)
+            // Back-press during the closing delay, or while Collect is off for a pending ad, is
+            // ignored; otherwise it acts as Collect.
+            if (is_closeing_ || !btn_collect_.enabled)
                 return;
             
             on_btn_gold_get();

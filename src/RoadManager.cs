@@ -82,6 +82,11 @@ public class RoadManager : MonoBehaviour
         // Removes at most one marker per call, oldest first.
         if(MARK_COUNT_MAX < dist_marker_list_.Count)
         {
+            // A pruned best marker no longer carries the best effect.
+            if(best_score_ == dist_marker_list_[0])
+            {
+                best_score_ = null;
+            }
             GameObject.Destroy(dist_marker_list_[0].go_);
             dist_marker_list_.RemoveAt(0);
         }

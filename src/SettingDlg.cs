@@ -230,7 +230,7 @@ public class SettingDlg : UIMenuSequence
         if (Def.is_tween_complete(gameObject) == false)
             return;
 
-        SoundManager.s_Inst.PlayEffect(ObjectMgr.inst_.cam_pos, "Sound/Button_click");
+        // hide_dlg plays the click sound.
         hide_dlg();
     }
 }

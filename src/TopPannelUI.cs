@@ -114,7 +114,7 @@ public class TopPannelUI : MonoBehaviour {
             current_gold_ = userinfo.gold;
 
         }
-        else if (userinfo.gold != current_gold_)
+        else if (userinfo.gold != target_gold_)
         {
             //Gold UI Animation
 

@@ -14,16 +14,16 @@ public class Tutorial_UI : MonoBehaviour
     private void Awake()
     {
         var safe_area = Screen.safeArea;
-        // Shifts the panel down by the bottom safe-area share of a 1280-unit height; e.g. a 60 px
-        // inset on a 2400 px screen moves it by 32 units.
-        var h_ratio = safe_area.y / Screen.height;
+        // Shifts the panel down by the top safe-area share of a 1280-unit height (safe_area.y is
+        // the bottom inset); e.g. a 60 px inset on a 2400 px screen moves it by 32 units.
+        var h_ratio = 1f - ((safe_area.y + safe_area.height) / Screen.height);
         rt_.anchoredPosition = new Vector2(rt_.anchoredPosition.x,
             -(1280f * h_ratio));
 
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerDown;
         // Forwards every pointer-down on the tap area to the running tutorial.
-        entry.callback.AddListener((data) => { Tutorial.inst_.on_touch(); });
+        entry.callback.AddListener((data) => { if (null != Tutorial.inst_) Tutorial.inst_.on_touch(); });
         tap_event_.triggers.Add(entry);
     }
 

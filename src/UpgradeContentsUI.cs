@@ -251,6 +251,12 @@ public class UpgradeContentsUI : MonoBehaviour
                 break;
         }
 
+        // An ad offer ends when its tab reaches max level.
+        if (false == is_enabled_)
+        {
+            tab_groups_[(int)cur_contents_].is_ads_enable_ = false;
+        }
+
         // is_enabled_ needs both a level below max and enough gold. The ad button ignores gold.
         if (true == is_enabled_ &&
             cur_gold_cost_ > json.user_.gold)

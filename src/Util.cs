@@ -229,9 +229,9 @@ public static class Util {
 			, _filePath);
 
 		BinaryFormatter binaryFormatter = new BinaryFormatter();
-		// File.Create truncates an existing file. If Serialize throws, the stream is not closed
-		// and the file stays partly written.
-		FileStream fileStream = File.Create(path);
+		// File.Create truncates an existing file. If Serialize throws, the stream is still closed
+		// but the file stays partly written.
+		using FileStream fileStream = File.Create(path);
 
 		// 파일 저장
 		binaryFormatter.Serialize(fileStream, _dataObj);
@@ -255,7 +255,7 @@ public static class Util {
 		// A missing file returns null instead of throwing. Callers must null-check and cast the
 		// result.
 		if (!string.IsNullOrEmpty(path) && File.Exists(path)) {
-			FileStream fileStream = File.OpenRead(path);
+			using FileStream fileStream = File.OpenRead(path);
 			byte[] data = new byte[fileStream.Length];
 			// The whole file is read into memory first. The cast to int limits this to files under
 			// 2 GB.
@@ -264,6 +264,8 @@ public static class Util {
 			MemoryStream memStream = new MemoryStream(data);
 
 			BinaryFormatter binaryFormatter = new BinaryFormatter();
+			// The saves hold only strings, so a file that names any other type is refused.
+			binaryFormatter.Binder = new SaveStringBinder();
 			retObject = binaryFormatter.Deserialize(memStream);
 
 			// 스트림 해제
@@ -271,6 +273,15 @@ public static class Util {
 		}
 
 		return retObject;
+	}
+
+	/// <summary>
+	/// Binds no type: a string, all that the saves hold, is read without a binder.
+	/// </summary>
+	sealed class SaveStringBinder : System.Runtime.Serialization.SerializationBinder {
+		public override Type BindToType(string _assembly_name, string _type_name) {
+			throw new System.Runtime.Serialization.SerializationException("Not a save string: " + _type_name);
+		}
 	}
 
 	/// <summary>

@@ -178,6 +178,12 @@ public class JobTests : IDisposable
 		Assert.Equal(4, user.level);
 		Play.cmd("press ResultUI.on_btn_gold_get", "wait 9");
 		Assert.DoesNotContain("review_dlg_", Play.screen);
+
+		// Later markers prune the best one, as each Ready does past thirty; a new best still gets the effect.
+		var road = Play.find<RoadManager>();
+		for (int i = 0; i < 31; ++i) { road.add_result_dist_marker(0f, 100f, false); road.try_remove_marker(); }
+		road.add_result_dist_marker(0f, 2000f, true);
+		Assert.True(Util.find_game_object(Play.get<RoadManager.MarkerData>(road, "best_score_").go_, "best").activeSelf);
 	}
 
 	[Fact]
@@ -234,7 +240,8 @@ public class JobTests : IDisposable
 	public void the_boat_list_shows_owned_and_locked_boats_and_selects_one_or_random()
 	{
 		Play.lobby();
-		Play.cmd("press BoatSelectUI.on_btn_open_ui", "wait 1");
+		// Closed and opened again within the slide-out: the list stays shown.
+		Play.cmd("press BoatSelectUI.on_btn_open_ui", "press BoatSelectUI.on_btn_open_ui", "press BoatSelectUI.on_btn_open_ui", "wait 1");
 		Assert.Contains("txt_desc_: Basic Boat", Play.screen);
 		Assert.Contains("txt_desc_: LEVEL 2", Play.screen);
 		Play.cmd("press BoatItemUIData[2].on_btn_selected_self");
@@ -284,6 +291,12 @@ public class JobTests : IDisposable
 		Play.launch(true);
 		Assert.False(Play.shown(ui, "result_"));
 		Assert.Equal(600, user.gold);
+
+		// Back mid-round, then away again before the round ends: the earlier exit is still paid.
+		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "press InGameUIMgr.on_btn_start_play", "wait 1", "pause");
+		PlayerPrefs.SetString("exit_time", DateTime.Now.AddHours(-6).ToString());
+		Play.cmd("resume", "pause", "resume", "wait 1", "press PauseDlg.on_btn_home", "wait 2");
+		Assert.Contains("result_/txt_gold_: 600", Play.screen);
 	}
 
 	[Fact]
@@ -319,8 +332,11 @@ public class JobTests : IDisposable
 		Play.cmd("press InGameUIMgr.on_btn_start_play", "press Tutorial_UI.on_btn_skip_yes_click", "press InGameUIMgr.on_btn_start_play", "wait 1", "back");
 		Assert.True(ui.pause_dlg.gameObject.activeSelf);
 		Assert.Equal(0f, Time.timeScale);
-		Play.cmd("back");
+		// Back and resume wait for the dialog's open tween.
+		Play.cmd("back", "press PauseDlg.on_btn_resume");
 		Assert.True(ui.pause_dlg.gameObject.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.DoesNotContain("enter_type=Resume", Play.log);
 		Play.cmd("wait 1", "press PauseDlg.on_btn_resume");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(eGameState.kPlay, InGameMgr.inst_.game_state);
@@ -478,5 +494,12 @@ public class JobTests : IDisposable
 		Assert.Equal(25, user.level);
 		Assert.Equal(23, game.langage);
 		Assert.Contains("btn_start_/label: 시작", Play.screen);
+
+		// Each random special boat press gives the boat it rolls, also while the last one is shown.
+		UnityEngine.Random.InitState(6);
+		Play.cmd("press CheatUI.on_btn_get_random_special_boat", "press CheatUI.on_btn_get_random_special_boat");
+		var rolled = Play.get<List<int>>(ui.cheat, "boat_rewards_");
+		Assert.Equal(2, rolled.Distinct().Count());
+		Assert.All(rolled, id => Assert.True(game.is_owned_skin_id(id)));
 	}
 }

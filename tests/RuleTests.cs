@@ -134,17 +134,19 @@ public class RuleTests : IDisposable
 		saved.load_data();
 		Assert.Equal(2, saved.boost_lv);
 
-		// The last row (level 14) is the max: level 13 buys it, then nothing more is sold.
+		// The last row (level 14) is the max: level 13 buys it, then nothing more is sold, nor given for an ad.
 		user.boost_lv = 13;
 		user.add_gold(1000000);
+		get<List<UpgradeContentsUI.TabGroup>>(up, "tab_groups_")[1].is_ads_enable_ = true;
 		Play.cmd("press UpgradeContentsUI.on_btn_tab 0", "press UpgradeContentsUI.on_btn_tab 1");
-		Assert.True(btn.enabled);
+		Assert.True(btn.enabled && get<GameObject>(up, "btn_upgrade_ads_").activeSelf);
 		Play.cmd("press UpgradeContentsUI.on_btn_contents_lv_up");
 		Assert.Equal(14, user.boost_lv);
 		Assert.Equal(1003149L - 188000L, user.gold);
 		Assert.False(btn.enabled);
 		Assert.True(get<GameObject>(up, "upgrade_disable_").activeSelf);
 		Play.refused("press UpgradeContentsUI.on_btn_contents_lv_up");
+		Play.refused("press UpgradeContentsUI.on_btn_ads_contents_lv_up");
 		Assert.Equal(Tuple.Create(14, 1003149L - 188000L), Tuple.Create(user.boost_lv, user.gold));
 
 		// Stats come from each table's row at its level; past the level table its last row counts.
@@ -184,6 +186,9 @@ public class RuleTests : IDisposable
 			Assert.Equal(Tuple.Create(old.Item2, old.Item3, old.Item4, false),
 				Tuple.Create(string.Join(",", g.skin_list), g.api_data_check, g.tutorial_play_cnt, g.balance_guide));
 		}
+		// A save file holding anything but a string is refused before it is built.
+		Util.SaveBinaryFile(new List<int> { 1 }, "game_0");
+		Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Util.LoadBinaryData("game_0"));
 
 		// The distance is written culture-free, so a comma-decimal device reads its own save.
 		var culture = CultureInfo.CurrentCulture;

@@ -114,6 +114,7 @@ namespace UnityEngine
 		}
 		public static void SetInt(string _key, int _value) { set(_key, "i:" + _value); }
 		public static void SetString(string _key, string _value) { set(_key, "s:" + _value); }
+		public static bool HasKey(string _key) { return prefs.ContainsKey(_key); }
 		public static void DeleteKey(string _key) { prefs.Remove(_key); Save(); }
 		public static void DeleteAll() { prefs.Clear(); Save(); }
 		public static void Save() { File.WriteAllText(file, JsonSerializer.Serialize(prefs)); }
