@@ -86,7 +86,7 @@ public class BoatButtom : MonoBehaviour
             Util.AppLog("get_coin", "Type", "Balance_Reward", "Source", "Play", "Count", (int)Formula.balance_landing_bonus(), "UserCoin", (int)JsonDataMgr.inst_.user_.gold, "Level", JsonDataMgr.inst_.user_.level + 1);
 
             // 코인 추가 이펙트 출력
-            GameObject effect = ObjectMgr.inst_.instantiate_obj(InGameMgr.inst_.boat.transform, "effect/coin_effect02");
+            GameObject effect = ObjectMgr.inst_.instantiate_obj(InGameMgr.inst_.boat.transform, Def.COIN_EFF_2);
             // "effect/coin_effect02" must already be cached; instantiate_obj returns null for
             // unknown keys.
             effect.SetActive(true);

@@ -328,7 +328,7 @@ public class BoatController : MonoBehaviour {
 
 	//보트 업그레이드 연출
 	public void on_boat_upgrade () {
-		var upgrade_effect = ObjectMgr.inst_.instantiate_obj ( transform, "effect/upgrade_effect" );
+		var upgrade_effect = ObjectMgr.inst_.instantiate_obj ( transform, Def.BOAT_UPGRADE );
 		upgrade_effect.SetActive ( true );
 		upgrade_effect.transform.localPosition = Vector3.zero;
 	}
@@ -370,9 +370,9 @@ public class BoatController : MonoBehaviour {
 	//점프대 판정 처리
 	void jumpboard_update () {
 		switch ( ObjectMgr.inst_.jump_board_.board_trigger_check ( transform.localPosition ) ) {
-		// Case 1 means the boat is on the board and is launched; case 2 means it has left the
+		// Enter means the boat is on the board and is launched; exit means it has left the
 		// board and is airborne.
-		case 1:
+		case JumpBoardData.TRIGGER_ENTER:
 			boat_push_up ( cur_speed_ );
 			effects_[EFFECT_IDX_MOVE].SetActive ( false );
 			if ( null != Tutorial.inst_ ) {
@@ -384,7 +384,7 @@ public class BoatController : MonoBehaviour {
 			}
 			SoundManager.s_Inst.PlayEffectAttach ( transform, "Sound/Jump", false, 0.6f );
 			break;
-		case 2:
+		case JumpBoardData.TRIGGER_EXIT:
 			ObjectMgr.inst_.jump_board_.hide_jump_board ();
 			is_jumped_ = true;
 			if ( string.Empty != move_sound_id_ ) {
@@ -399,7 +399,7 @@ public class BoatController : MonoBehaviour {
 	//물 튕김 처리
 	void OnCollisionEnter ( Collision collision ) {
 		if ( is_jumped_ && "water" == collision.collider.tag ) {
-			var bounce_effect = ObjectMgr.inst_.instantiate_obj ( null, "effect/effect_jump00" );
+			var bounce_effect = ObjectMgr.inst_.instantiate_obj ( null, Def.LANDING_EFFECT );
 			bounce_effect.transform.localPosition = transform.localPosition;
 			bounce_effect.SetActive ( true );
 			bounce_count_++;

@@ -39,9 +39,9 @@ public class ForceBoostUpgradeUI : UIMenuSequence
             Util.GetDisplayGoldBeginM(JsonDataMgr.inst_.lv_boost_.Getgold_cost(JsonDataMgr.inst_.user_.boost_lv), false);
 
         this.force_upgrade_opt_.text = JsonDataMgr.inst_.get_boost_desc(JsonDataMgr.inst_.user_.boost_lv);
-        // Localized string 10000007 is used as a format string, with the boost level filling {0}.
+        // Localized string BOOST_TITLE_LV_ID is used as a format string, with the boost level filling {0}.
         this.force_upgrade_title_.text = 
-            string.Format(JsonDataMgr.inst_.get_localize_str(10000007, string.Empty), JsonDataMgr.inst_.user_.boost_lv);
+            string.Format(JsonDataMgr.inst_.get_localize_str(Def.BOOST_TITLE_LV_ID, string.Empty), JsonDataMgr.inst_.user_.boost_lv);
     }
 
     #region event

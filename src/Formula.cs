@@ -23,7 +23,7 @@ public static class Formula {
 	//4. 골드 계산식
 	public static int gold_by_dist ( float _currency, float _total_move ) {
 		// For example, a move of 1100 with _currency 50 gives 1100 * 1.4 * 1.5 = 2310 gold.
-		var cal1 = 1f - (RATIO_100 - _total_move) * GOLD_FORMULA_FACTOR;
+		var cal1 = 1f - (FORMULA_DIST_FACTOR - _total_move) * GOLD_FORMULA_FACTOR;
 		var cal2 = 1f + (_currency / RATIO_100);
 		return (int)(_total_move * cal1 * cal2);
 	}

@@ -230,8 +230,8 @@ public class InGameMgr : MonoBehaviour {
         }
 
         // SPIN_COOL must be in yyyyMMddHHmmss form, otherwise ParseExact throws a FormatException.
-        var cool_time = System.DateTime.ParseExact(str_time, @"yyyyMMddHHmmss", JsonDataMgr.KR_Format_);
-        var pass_time = new System.TimeSpan(0, 0, 60*60*24);
+        var cool_time = System.DateTime.ParseExact(str_time, SpinPopup.TIME_FORMAT, JsonDataMgr.KR_Format_);
+        var pass_time = new System.TimeSpan(0, 0, SpinPopup.SPIN_COOL_TIME);
         var cur_pass_time = new System.TimeSpan(System.DateTime.Now.Ticks - cool_time.Ticks);
 
         // The remaining cooldown is 24 h minus the time since SPIN_COOL. Example: stamped 10 h ago
@@ -379,37 +379,37 @@ public class InGameMgr : MonoBehaviour {
         ObjectMgr.inst_.jump_board_ = jump_board.GetComponent<JumpBoardData>();
 
         // Dist Marker
-        ObjectMgr.inst_.cache_object(@"Prefab/dist_marker");
+        ObjectMgr.inst_.cache_object(Def.DIST_MARKER);
     }
 
     void cache_effect()
     {
         // Boat Info Effect
-        ObjectMgr.inst_.cache_object(@"effect/wave_partcle1");
-        ObjectMgr.inst_.cache_object(@"effect/wave_partcle2");
-        ObjectMgr.inst_.cache_object(@"effect/wave_partcle3");
-        ObjectMgr.inst_.cache_object(@"effect/wave_partcle4");
-        ObjectMgr.inst_.cache_object(@"effect/coin_effect01");
-        ObjectMgr.inst_.cache_object(@"effect/coin_effect02");
-        ObjectMgr.inst_.cache_object(@"effect/upgrade_effect");
-        ObjectMgr.inst_.cache_object(@"effect/effect_jump00");
+        ObjectMgr.inst_.cache_object(Def.BOAT_EFF_1);
+        ObjectMgr.inst_.cache_object(Def.BOOST_EFF_1);
+        ObjectMgr.inst_.cache_object(Def.BOOST_EFF_2);
+        ObjectMgr.inst_.cache_object(Def.BOOST_EFF_3);
+        ObjectMgr.inst_.cache_object(Def.COIN_EFF_1_UI);
+        ObjectMgr.inst_.cache_object(Def.COIN_EFF_2);
+        ObjectMgr.inst_.cache_object(Def.BOAT_UPGRADE);
+        ObjectMgr.inst_.cache_object(Def.LANDING_EFFECT);
         
         // Level Up
-        ObjectMgr.inst_.cache_object(@"effect/level_up");
-        var level_up_effect = ObjectMgr.inst_.instantiate_obj(road_mgr_.transform, @"effect/level_up");
+        ObjectMgr.inst_.cache_object(Def.SKIN_ADD_EFF);
+        var level_up_effect = ObjectMgr.inst_.instantiate_obj(road_mgr_.transform, Def.SKIN_ADD_EFF);
         level_up_effect.transform.localPosition = Vector3.zero;
         ObjectMgr.inst_.level_produce_ = level_up_effect.GetComponent<LevelProduce>();
 
         // Boss Win Effect
-        ObjectMgr.inst_.cache_object(@"effect/Eff_clear_effect");
-        ObjectMgr.inst_.win_effect_ = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, @"effect/Eff_clear_effect");
+        ObjectMgr.inst_.cache_object(Def.GAME_WIN_EFFECT);
+        ObjectMgr.inst_.win_effect_ = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, Def.GAME_WIN_EFFECT);
         ObjectMgr.inst_.win_effect_.transform.localPosition = Vector3.zero;
 
         // Water Particle
-        var i_part1 = ObjectMgr.inst_.instantiate_obj(boat_.transform, @"effect/wave_partcle1");
-        var i_part2 = ObjectMgr.inst_.instantiate_obj(boat_.transform, @"effect/wave_partcle2");
-        var i_part3 = ObjectMgr.inst_.instantiate_obj(boat_.transform, @"effect/wave_partcle3");
-        var i_part4 = ObjectMgr.inst_.instantiate_obj(boat_.transform, @"effect/wave_partcle4");
+        var i_part1 = ObjectMgr.inst_.instantiate_obj(boat_.transform, Def.BOAT_EFF_1);
+        var i_part2 = ObjectMgr.inst_.instantiate_obj(boat_.transform, Def.BOOST_EFF_1);
+        var i_part3 = ObjectMgr.inst_.instantiate_obj(boat_.transform, Def.BOOST_EFF_2);
+        var i_part4 = ObjectMgr.inst_.instantiate_obj(boat_.transform, Def.BOOST_EFF_3);
 
         // Attach Boat
         boat_.attach_effects(i_part1, i_part2, i_part3, i_part4);
@@ -617,13 +617,13 @@ public class InGameMgr : MonoBehaviour {
                 "enter_time", game_enter_time_);
         Debug.LogFormat(@"game_enter - enter_time:{0}", game_enter_time_);
 
-        int play_count = PlayerPrefs.GetInt(@"LOG_PLAY_COUNT", 0);
+        int play_count = PlayerPrefs.GetInt(Def.TRACK_PLAY_CNT, 0);
 
         // LOG_PLAY_COUNT counts every round start across sessions. A count of 1 marks the very
         // first game, and each listed count sends one milestone event.
         play_count++;
 
-        PlayerPrefs.SetInt(@"LOG_PLAY_COUNT", play_count);
+        PlayerPrefs.SetInt(Def.TRACK_PLAY_CNT, play_count);
 
         if (1 >= play_count)
         {
@@ -792,7 +792,7 @@ public class InGameMgr : MonoBehaviour {
 
         // LOG_PLAY_COUNT was already incremented at start, so 1 or less here means this is the
         // first round ever.
-        if (1 >= PlayerPrefs.GetInt(@"LOG_PLAY_COUNT", 0))
+        if (1 >= PlayerPrefs.GetInt(Def.TRACK_PLAY_CNT, 0))
         {
             string event_name = @"first_clear";
             Dictionary<string, string> event_values = new Dictionary<string, string>();
@@ -859,7 +859,7 @@ public class InGameMgr : MonoBehaviour {
 
     void update_loading_check_event_track()
     {
-        int launch_num = PlayerPrefs.GetInt(@"LOG_OPEN_COUNT", 0);
+        int launch_num = PlayerPrefs.GetInt(Def.TRACK_OPEN_CNT, 0);
 
         if (1 == launch_num)
         {
@@ -869,13 +869,13 @@ public class InGameMgr : MonoBehaviour {
             AppsFlyer.trackRichEvent(event_name, event_values);
         }
 
-        string str_time = PlayerPrefs.GetString(@"LOG_INSTALL", string.Empty);
+        string str_time = PlayerPrefs.GetString(Def.TRACK_INSTALL_DATE, string.Empty);
 
         TimeSpan pass_time = TimeSpan.MinValue;
         // LOG_INSTALL holds whole hours only (yyyyMMddHH), so the computed elapsed time can exceed
         // the real one by up to 59 minutes.
         if (!string.IsNullOrEmpty(str_time)) {
-            var install_dt = DateTime.ParseExact(str_time, @"yyyyMMddHH", JsonDataMgr.KR_Format_);
+            var install_dt = DateTime.ParseExact(str_time, Def.TRACK_TIME_FMT, JsonDataMgr.KR_Format_);
             pass_time = DateTime.Now - install_dt;
         }
         else {

@@ -123,14 +123,14 @@ public class InGameUIMgr : MonoBehaviour {
             {
                 // The saved stamp must match this exact format or ParseExact throws. It is read as
                 // local time to match DateTime.Now below.
-                DateTime timer = DateTime.ParseExact(save_time, "yyyyMMddHHmmss", JsonDataMgr.KR_Format_);
-                TimeSpan TIME_GAP = new TimeSpan(0, 0, 24 * 3600);
+                DateTime timer = DateTime.ParseExact(save_time, SpinPopup.TIME_FORMAT, JsonDataMgr.KR_Format_);
+                TimeSpan TIME_GAP = new TimeSpan(0, 0, SpinPopup.SPIN_COOL_TIME);
                 TimeSpan gap = new TimeSpan(System.DateTime.Now.Ticks - timer.Ticks);
                 TimeSpan remain = TIME_GAP - gap;
                 // Shows remaining hours:minutes of the 24 h cooldown. Once the gap passes 24 h,
                 // remain goes negative and return_state hides the timer instead.
                 txt_spin_timer_.text = string.Format("{0:00}:{1:00}", remain.Hours, remain.Minutes);
-                return_state = 24 * 3600 <= (int)gap.TotalSeconds ? true : false;
+                return_state = SpinPopup.SPIN_COOL_TIME <= (int)gap.TotalSeconds ? true : false;
             }
 
             // Toggles only when the state changes: the timer background is active exactly while

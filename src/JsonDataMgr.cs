@@ -350,10 +350,10 @@ public class JsonDataMgr
 	/// ad_play_cnt skips the every-N check. A true result also restarts the cooldown.
 	/// </summary>
 	public bool is_interad_condition( int _play_cnt ) {
-		int ad_first = 10;
-		int ad_play_cnt = 1;
-		int ad_cool_time = 30;
-		int log_cnt = PlayerPrefs.GetInt( "LOG_PLAY_COUNT", 0 );
+		int ad_first = DEFAULT_AD_FIRST;
+		int ad_play_cnt = DEFAULT_AD_CNT;
+		int ad_cool_time = DEFAULT_AD_COOL;
+		int log_cnt = PlayerPrefs.GetInt( Def.TRACK_PLAY_CNT, 0 );
 
 		if( null != config_ && config_.ContainsKey( "ad_first" ) && config_.ContainsKey( "ad_play_cnt" ) && config_.ContainsKey( "ad_cool_time" ) ) {
 			ad_first = int.Parse( config_["ad_first"].ToString() );
@@ -395,7 +395,7 @@ public class JsonDataMgr
 		int level = _cur_lv+1;
 
 		if( null == config_ || false == config_.ContainsKey( "Review" ) ) {
-			return ( 0 == level%10 ) ? true : false;
+			return ( 0 == level%DEFAULT_REVIEW_LV ) ? true : false;
 		}
 
 		int review_lv = int.Parse( config_["Review"].ToString() );

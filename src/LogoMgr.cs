@@ -142,13 +142,13 @@ public class LogoMgr : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
 
-        int open_cnt = PlayerPrefs.GetInt("LOG_OPEN_COUNT", 0);
+        int open_cnt = PlayerPrefs.GetInt(Def.TRACK_OPEN_CNT, 0);
 
         // Zero opens means first launch; the install hour is stored only then.
         if (0 == open_cnt)
         {
             DateTime today_zero_hour = Def.get_today_zero_hour();
-            PlayerPrefs.SetString("LOG_INSTALL", today_zero_hour.ToString("yyyyMMddHH"));
+            PlayerPrefs.SetString(Def.TRACK_INSTALL_DATE, today_zero_hour.ToString(Def.TRACK_TIME_FMT));
         }
 
         GOS_AppHelper.Instance.InitHelper ("YOUR_APP_INIT_KEY", () =>
@@ -221,7 +221,7 @@ public class LogoMgr : MonoBehaviour
         // Counted before the consent gate, so quitting at the privacy panel still makes the next
         // launch a non-first one.
         _open_cnt++;
-        PlayerPrefs.SetInt("LOG_OPEN_COUNT", _open_cnt);
+        PlayerPrefs.SetInt(Def.TRACK_OPEN_CNT, _open_cnt);
 
         Util.AppLog("intro");
         GOS_AppHelper.Instance.Init_LocalPushUse();
@@ -246,7 +246,7 @@ public class LogoMgr : MonoBehaviour
         loading_.SetActive(true);
 
         // The count was already incremented above, so 1 here means this is the first launch.
-        if (1 == PlayerPrefs.GetInt("LOG_OPEN_COUNT", 0))
+        if (1 == PlayerPrefs.GetInt(Def.TRACK_OPEN_CNT, 0))
         {
             Util.AppLog("account_check", "Event", "New");
         }

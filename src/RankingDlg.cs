@@ -131,7 +131,7 @@ public class RankingDlg : UIMenuSequence
     {
         Dictionary<string, object> req = new Dictionary<string, object>();
         req.Add("pg", "rank_realnumber");
-        req.Add("appId", "728");
+        req.Add("appId", Def.RANK_APP_ID);
 
         req.Add("gsn", _gsn);
         req.Add("number", RANK_LIST_REQ_COUNT_STR);
@@ -164,7 +164,7 @@ public class RankingDlg : UIMenuSequence
                         // earlier.
                         if (false == string.IsNullOrEmpty(_nick))
                         {
-                            my_nick_.text = Util.get_limit_nick(_nick, 18);
+                            my_nick_.text = Util.get_limit_nick(_nick, Def.NICK_LIMIT);
                         }
 
                         // A rank of "0" means the player has no entry, so rank and points are both
@@ -225,7 +225,7 @@ public class RankingDlg : UIMenuSequence
             }
             else
             {
-                nick_str = Util.get_limit_nick(single_data["nickname"].ToString(), 18);
+                nick_str = Util.get_limit_nick(single_data["nickname"].ToString(), Def.NICK_LIMIT);
             }
 
             // The player's row is matched on both nickname and rank text, since a nickname alone

@@ -93,7 +93,7 @@ public class ResultUI : UIMenuSequence {
         // closes.
         btn_collect_.enabled = false;
         set_ad_btn_enable(false);
-        GameObject getEffect = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, "effect/coin_effect01");
+        GameObject getEffect = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, Def.COIN_EFF_1_UI);
         getEffect.SetActive(true);
         Vector3 pos = txt_gold_.transform.position;
         // The coin effect takes the label's world position as its local position under the UI
@@ -159,7 +159,7 @@ public class ResultUI : UIMenuSequence {
                     JsonDataMgr.inst_.game_.save_game_info();
                 }
 
-                GameObject getEffect = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, "effect/coin_effect01");
+                GameObject getEffect = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, Def.COIN_EFF_1_UI);
                 getEffect.SetActive(true);
                 Vector3 pos = txt_ad_gold_.transform.position;
                 pos.z = -25f;

@@ -96,7 +96,7 @@ public class RoadManager : MonoBehaviour
     {        
         // 마커 생성
         MarkerData data = new MarkerData();
-        data.go_ = ObjectMgr.inst_.instantiate_obj(transform, "Prefab/dist_marker");
+        data.go_ = ObjectMgr.inst_.instantiate_obj(transform, Def.DIST_MARKER);
         data.dist_ = _result_dist;
 
         // 마커 위치 조정 - 도로 생성 위치로 배치.

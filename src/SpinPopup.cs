@@ -312,7 +312,7 @@ public class SpinPopup : UIMenuSequence
             }
 
             // Elapsed time since the last spin must reach the full 24 hours.
-            if ((int)SPIN_COOL_TIME <= (int)remain_time.TotalSeconds)
+            if (SPIN_COOL_TIME <= (int)remain_time.TotalSeconds)
             {
                 run_btn_.gameObject.SetActive(true);
                 run_btn_.interactable = true;
@@ -384,7 +384,7 @@ public class SpinPopup : UIMenuSequence
             if (0 < reward_gold_)
             {
                 state_ = eSPIN_STEP.kComplete;
-                GameObject coin = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, "effect/coin_effect01");
+                GameObject coin = ObjectMgr.inst_.instantiate_obj(InGameUIMgr.inst_.ui_cam, Def.COIN_EFF_1_UI);
 
                 coin.SetActive(true);
                 Vector3 pos = spin_rotate_node_.position;

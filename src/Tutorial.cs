@@ -84,7 +84,7 @@ public class Tutorial : MonoBehaviour
     /// </summary>
     public static bool check_tutorial(bool _force_start = false)
     {
-        int play_cnt = PlayerPrefs.GetInt("LOG_PLAY_COUNT", 0);
+        int play_cnt = PlayerPrefs.GetInt(Def.TRACK_PLAY_CNT, 0);
         if (0 < play_cnt && _force_start == false)
             return false;
 

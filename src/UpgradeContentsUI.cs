@@ -221,7 +221,7 @@ public class UpgradeContentsUI : MonoBehaviour
                 {
                     cur_gold_cost_ = json.lv_speed_.Getgold_cost(json.user_.speed_lv);
                     txt_desc_opt_.text = json.get_speed_desc(json.user_.speed_lv);
-                    txt_desc_main_.text = string.Format(json.get_localize_str(10000005), json.user_.speed_lv);
+                    txt_desc_main_.text = string.Format(json.get_localize_str(Def.SPEED_TITLE_LV_ID), json.user_.speed_lv);
                     is_enabled_ = (json.lv_speed_.JsonData_.Count - 1) > json.user_.speed_lv;
                 }
                 break;
@@ -229,7 +229,7 @@ public class UpgradeContentsUI : MonoBehaviour
                 {
                     cur_gold_cost_ = json.lv_boost_.Getgold_cost(json.user_.boost_lv);
                     txt_desc_opt_.text = json.get_boost_desc(json.user_.boost_lv);
-                    txt_desc_main_.text = string.Format(json.get_localize_str(10000007), json.user_.boost_lv);
+                    txt_desc_main_.text = string.Format(json.get_localize_str(Def.BOOST_TITLE_LV_ID), json.user_.boost_lv);
                     is_enabled_ = (json.lv_boost_.JsonData_.Count - 1) > json.user_.boost_lv;
                 }
                 break;
@@ -237,7 +237,7 @@ public class UpgradeContentsUI : MonoBehaviour
                 {
                     cur_gold_cost_ = json.lv_bounce_.Getgold_cost(json.user_.bounce_lv);
                     txt_desc_opt_.text = json.get_bounce_desc(json.user_.bounce_lv);
-                    txt_desc_main_.text = string.Format(json.get_localize_str(10000009), json.user_.bounce_lv);
+                    txt_desc_main_.text = string.Format(json.get_localize_str(Def.BOUNCE_TITLE_LV_ID), json.user_.bounce_lv);
                     is_enabled_ = (json.lv_bounce_.JsonData_.Count - 1) > json.user_.bounce_lv;
                 }
                 break;
@@ -245,7 +245,7 @@ public class UpgradeContentsUI : MonoBehaviour
                 {
                     cur_gold_cost_ = json.lv_offline_.Getgold_cost(json.user_.offline_lv);
                     txt_desc_opt_.text = json.get_offline_desc(json.user_.offline_lv);
-                    txt_desc_main_.text = string.Format(json.get_localize_str(10000011), json.user_.offline_lv);
+                    txt_desc_main_.text = string.Format(json.get_localize_str(Def.OFFLINE_TITLE_LV_ID), json.user_.offline_lv);
                     is_enabled_ = (json.lv_offline_.JsonData_.Count - 1) > json.user_.offline_lv;
                 }
                 break;
