@@ -52,11 +52,11 @@ public class BoatItemUIData : MonoBehaviour
         // Takes the prefab's frame color as the owned color before set_skin can change it to
         // white.
         owned_frame_color_ = item_icon_frame_.color;
-        string selected_sprite_name_ = string.Empty;
-        string unselected_sprite_name_ = string.Empty;
-        JsonDataMgr.inst_.get_boat_select_sprite_name(_skin_id, ref selected_sprite_name_, ref unselected_sprite_name_);
-        selected_sprite_ = ObjectMgr.inst_.map_item_icon_[selected_sprite_name_];
-        unselected_sprite_ = ObjectMgr.inst_.map_item_icon_[unselected_sprite_name_];
+        string selected_sprite_name = string.Empty;
+        string unselected_sprite_name = string.Empty;
+        JsonDataMgr.inst_.get_boat_select_sprite_name(_skin_id, ref selected_sprite_name, ref unselected_sprite_name);
+        selected_sprite_ = ObjectMgr.inst_.map_item_icon_[selected_sprite_name];
+        unselected_sprite_ = ObjectMgr.inst_.map_item_icon_[unselected_sprite_name];
         // Special boats (Def.SPECIAL_BOAT_ID_START and up) get the special name color when unselected.
         if (Def.SPECIAL_BOAT_ID_START <= _skin_id)
             name_color_ = special_font_color_;
@@ -100,18 +100,18 @@ public class BoatItemUIData : MonoBehaviour
         JsonDataMgr.inst_.game_.select_skin = skin_id_;
         JsonDataMgr.inst_.game_.save_game_info();
 
-        Vector2 boat_scale = Vector2.zero;
-        float bounce_ratio = 0.0f;
-        float bounce_dist = 0.0f;
-        float bounce_speed_ratio = 0.0f;
-        string boat_tail_path = string.Empty;
-        if (false == JsonDataMgr.inst_.get_boat_skin_data(skin_id_, ref boat_tail_path, ref boat_scale, ref bounce_ratio, ref bounce_dist, ref bounce_speed_ratio))
+        Vector2 size = Vector2.zero;
+        float col_z_pos = 0.0f;
+        float ani_y_pos = 0.0f;
+        float height_offset = 0.0f;
+        string prefab_path = string.Empty;
+        if (false == JsonDataMgr.inst_.get_boat_skin_data(skin_id_, ref prefab_path, ref size, ref col_z_pos, ref ani_y_pos, ref height_offset))
         {
             Debug.LogErrorFormat("Skin Data Not Found!! - ID:{0}", skin_id_);
             return;
         }
 
-        InGameMgr.inst_.boat.set_boat(skin_id_, boat_tail_path, boat_scale, bounce_ratio, bounce_dist, bounce_speed_ratio);
+        InGameMgr.inst_.boat.set_boat(skin_id_, prefab_path, size, col_z_pos, ani_y_pos, height_offset);
         set_selected(true);
         parent_.on_changed_skin(this);
         SoundManager.s_Inst.PlayEffect(ObjectMgr.inst_.cam_pos, "Sound/Button_click", false);

@@ -218,7 +218,7 @@ public class BoatScrollUI : MonoBehaviour
     {
         BoatItemUIData clone_item = null;
         int skin_id = 0;
-        bool is_selected = false;
+        bool is_owned = false;
         for (int i = 0, cnt = JsonDataMgr.inst_.boat_.JsonData_.Count; cnt > i; ++i)
         {
             // A clone is made before the id check, so special ids found here still leave a clone
@@ -226,11 +226,11 @@ public class BoatScrollUI : MonoBehaviour
             clone_item = Instantiate(this.default_item_, this.item_parent_) as BoatItemUIData;
             
             skin_id = JsonDataMgr.inst_.boat_.Getid(i);            
-            is_selected = false;
+            is_owned = false;
             if (SPECIAL_SKIN_START_ID <= skin_id) continue;
 
-            is_selected = JsonDataMgr.inst_.game_.is_owned_skin_id(skin_id);
-            clone_item.set_item_data(this, skin_id, is_selected, i, true);
+            is_owned = JsonDataMgr.inst_.game_.is_owned_skin_id(skin_id);
+            clone_item.set_item_data(this, skin_id, is_owned, i, true);
             this.item_list_.Add(clone_item);
         }
 

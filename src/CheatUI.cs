@@ -117,9 +117,9 @@ public class CheatUI : MonoBehaviour
     public void on_btn_get_random_special_boat()
     {
         int count = JsonDataMgr.inst_.boat_random_.JsonData_.Count;
-        int _rand = UnityEngine.Random.Range(0, count);
+        int rand_index = UnityEngine.Random.Range(0, count);
 
-        boat_rewards_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id(_rand));
+        boat_rewards_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id(rand_index));
         // The skin just rolled is the last element; earlier ones may still wait for their show.
         int reward_skin = boat_rewards_[boat_rewards_.Count - 1];
 
@@ -154,15 +154,15 @@ public class CheatUI : MonoBehaviour
                     InGameUIMgr.inst_.boat_selector.on_unlock_skin(reward_skin);
 
                     //! 적용중인 보트도 교체함.
-                    Vector2 bounce_rate = Vector2.zero;
-                    float jump_power = 0f;
-                    float gravity_scale = 0f;
-                    float bounce_svr = 0f;
-                    string boat_res = string.Empty;
-                    JsonDataMgr.inst_.get_boat_skin_data(reward_skin, ref boat_res, ref bounce_rate, ref jump_power, ref gravity_scale, ref bounce_svr);
+                    Vector2 size = Vector2.zero;
+                    float col_z_pos = 0f;
+                    float ani_y_pos = 0f;
+                    float height_offset = 0f;
+                    string prefab_path = string.Empty;
+                    JsonDataMgr.inst_.get_boat_skin_data(reward_skin, ref prefab_path, ref size, ref col_z_pos, ref ani_y_pos, ref height_offset);
                     // Each reward also equips its boat at once, so after several rewards the last
                     // one is equipped.
-                    InGameMgr.inst_.boat.set_boat(reward_skin, boat_res, bounce_rate, jump_power, gravity_scale, bounce_svr);
+                    InGameMgr.inst_.boat.set_boat(reward_skin, prefab_path, size, col_z_pos, ani_y_pos, height_offset);
                 }
             }
 

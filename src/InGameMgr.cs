@@ -102,11 +102,11 @@ public class InGameMgr : MonoBehaviour {
     void set_boat_skin()
     {
         // Set Boat
-        Vector2 pos = Vector2.zero;
+        Vector2 size = Vector2.zero;
+        float col_z_pos = 0;
         float height_offset = 0;
-        float scale = 0;
-        float gravity_scale = 0;
-        string skin_atlas_name = string.Empty;
+        float ani_y_pos = 0;
+        string prefab_path = string.Empty;
 
         int skin_id = JsonDataMgr.inst_.game_.select_skin;
 
@@ -118,11 +118,11 @@ public class InGameMgr : MonoBehaviour {
 
         // On a failed lookup only an error is logged, and set_boat still runs with whatever the
         // ref values hold.
-        if (!JsonDataMgr.inst_.get_boat_skin_data(skin_id, ref skin_atlas_name, ref pos, ref height_offset, ref gravity_scale, ref scale)) {
+        if (!JsonDataMgr.inst_.get_boat_skin_data(skin_id, ref prefab_path, ref size, ref col_z_pos, ref ani_y_pos, ref height_offset)) {
             Debug.LogErrorFormat("Boat Skin Not Found! - {0}", skin_id);
         }
 
-        boat_.set_boat(skin_id, skin_atlas_name, pos, height_offset, gravity_scale, scale);
+        boat_.set_boat(skin_id, prefab_path, size, col_z_pos, ani_y_pos, height_offset);
     }    
 
     public RoadManager road_mgr {

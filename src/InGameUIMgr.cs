@@ -118,27 +118,27 @@ public class InGameUIMgr : MonoBehaviour {
             //SpinTimer
             string save_time = PlayerPrefs.GetString("SPIN_COOL", string.Empty);
             // With no saved time the spin counts as available.
-            bool return_state = true;
+            bool is_spin_able = true;
             if (!string.IsNullOrEmpty(save_time))
             {
                 // The saved stamp must match this exact format or ParseExact throws. It is read as
                 // local time to match DateTime.Now below.
                 DateTime timer = DateTime.ParseExact(save_time, SpinPopup.TIME_FORMAT, JsonDataMgr.KR_Format_);
-                TimeSpan TIME_GAP = new TimeSpan(0, 0, SpinPopup.SPIN_COOL_TIME);
+                TimeSpan cool_time = new TimeSpan(0, 0, SpinPopup.SPIN_COOL_TIME);
                 TimeSpan gap = new TimeSpan(System.DateTime.Now.Ticks - timer.Ticks);
-                TimeSpan remain = TIME_GAP - gap;
+                TimeSpan remain = cool_time - gap;
                 // Shows remaining hours:minutes of the 24 h cooldown. Once the gap passes 24 h,
-                // remain goes negative and return_state hides the timer instead.
+                // remain goes negative and is_spin_able hides the timer instead.
                 txt_spin_timer_.text = string.Format("{0:00}:{1:00}", remain.Hours, remain.Minutes);
-                return_state = SpinPopup.SPIN_COOL_TIME <= (int)gap.TotalSeconds ? true : false;
+                is_spin_able = SpinPopup.SPIN_COOL_TIME <= (int)gap.TotalSeconds ? true : false;
             }
 
             // Toggles only when the state changes: the timer background is active exactly while
             // the spin is unavailable, and the new marker exactly while it is available.
-            if (return_state == spin_timer_bg_.activeSelf)
+            if (is_spin_able == spin_timer_bg_.activeSelf)
             {
-                spin_timer_bg_.SetActive(!return_state);
-                spin_new_marker_.SetActive(return_state);
+                spin_timer_bg_.SetActive(!is_spin_able);
+                spin_new_marker_.SetActive(is_spin_able);
             }
         }
     }
@@ -279,7 +279,7 @@ public class InGameUIMgr : MonoBehaviour {
         spin_dlg_.open_ui(false);
     }
 
-    public void show_game_center_guide_(bool _show)
+    public void show_game_center_guide(bool _show)
     {
         game_center_guide_.SetActive(_show);
     }

@@ -30,8 +30,7 @@ public class JSONboat_listJsonLoader {
 	/// </summary>
 	public void LoadAndCache()
 	{
-		var DeserializedNested = Json.Deserialize(LoadJsonText()) as List<object>;
-		JsonData_ = DeserializedNested;
+		JsonData_ = Json.Deserialize(LoadJsonText()) as List<object>;
 	}
 
 	/// <summary>

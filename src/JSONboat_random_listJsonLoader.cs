@@ -23,8 +23,7 @@ public class JSONboat_random_listJsonLoader {
 
 	public void LoadAndCache()
 	{
-		var DeserializedNested = Json.Deserialize(LoadJsonText()) as List<object>;
-		JsonData_ = DeserializedNested;
+		JsonData_ = Json.Deserialize(LoadJsonText()) as List<object>;
 	}
 
 	/// <summary>

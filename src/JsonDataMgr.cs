@@ -545,14 +545,14 @@ public class JsonDataMgr
 	/// Empty input counts as expired. Parsing is exact "yyyyMMdd" at midnight local time, so the
 	/// deadline day itself has already expired; a bad format throws.
 	/// </summary>
-	bool is_time_out( string _time_format, out DateTime _ret_limit ) {
+	bool is_time_out( string _dead_line, out DateTime _ret_limit ) {
 		_ret_limit = DateTime.MinValue;
 
-		if( string.IsNullOrEmpty( _time_format ) ) {
+		if( string.IsNullOrEmpty( _dead_line ) ) {
 			return true;
 		}
 
-		_ret_limit = DateTime.ParseExact( _time_format, "yyyyMMdd", KR_Format_ );
+		_ret_limit = DateTime.ParseExact( _dead_line, "yyyyMMdd", KR_Format_ );
 
 		if( _ret_limit < DateTime.Now ) {
 			return true;

@@ -70,13 +70,13 @@ public class LevelProduce : MonoBehaviour
     private void show_up_next_added_boat()
     {
         cur_skin_id_ = ref_produce_skins_[0];
-        Vector2 boat_offset = Vector2.zero;
-        float float_height = 0f;
-        float extend_y = 0.0f;
-        float anchor_height = 0f;
+        Vector2 size = Vector2.zero;
+        float col_z_pos = 0f;
+        float ani_y_pos = 0.0f;
+        float height_offset = 0f;
         string prefab_name = string.Empty;
-        JsonDataMgr.inst_.get_boat_skin_data(ref_produce_skins_[0], ref prefab_name, ref boat_offset, 
-            ref float_height, ref extend_y, ref anchor_height);
+        JsonDataMgr.inst_.get_boat_skin_data(ref_produce_skins_[0], ref prefab_name, ref size, 
+            ref col_z_pos, ref ani_y_pos, ref height_offset);
 
         // 캐슁
         ObjectMgr.inst_.cache_object(prefab_name);
@@ -111,15 +111,15 @@ public class LevelProduce : MonoBehaviour
         JsonDataMgr.inst_.game_.select_skin = cur_skin_id_;
         JsonDataMgr.inst_.game_.save_game_info();
 
-        Vector2 boat_offset = Vector2.zero;
-        float float_height = 0f;
-        float extend_y = 0f;
-        float anchor_height = 0f;
+        Vector2 size = Vector2.zero;
+        float col_z_pos = 0f;
+        float ani_y_pos = 0f;
+        float height_offset = 0f;
         string prefab_name = string.Empty;
-        JsonDataMgr.inst_.get_boat_skin_data(cur_skin_id_, ref prefab_name, ref boat_offset,
-            ref float_height, ref extend_y, ref anchor_height);
+        JsonDataMgr.inst_.get_boat_skin_data(cur_skin_id_, ref prefab_name, ref size,
+            ref col_z_pos, ref ani_y_pos, ref height_offset);
 
-        InGameMgr.inst_.boat.set_boat(cur_skin_id_, prefab_name, boat_offset, float_height, extend_y, anchor_height);
+        InGameMgr.inst_.boat.set_boat(cur_skin_id_, prefab_name, size, col_z_pos, ani_y_pos, height_offset);
 
         InGameMgr.inst_.boat.gameObject.SetActive(true);        
         InGameUIMgr.inst_.boat_selector.on_btn_open_ui();

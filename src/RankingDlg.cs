@@ -148,14 +148,14 @@ public class RankingDlg : UIMenuSequence
                 bool is_request_complete = false;
                 if (_result == true)
                 {
-                    Dictionary<string, object> rank_list = _data as Dictionary<string, object>;
-                    if ("success" == rank_list["result"].ToString())
+                    Dictionary<string, object> response = _data as Dictionary<string, object>;
+                    if ("success" == response["result"].ToString())
                     {
                         is_request_complete = true;
 
                         // 서버가 갱신된 상태이므로 갱신 가능한 시간 등록
                         rank_list_request_able_time_ = Time.realtimeSinceStartup + RANK_LIST_REQ_COOL_TIME;
-                        Dictionary<string, object> result_data = rank_list["data"] as Dictionary<string, object>;
+                        Dictionary<string, object> result_data = response["data"] as Dictionary<string, object>;
 
                         my_rank_.text = result_data["rank"].ToString();
                         my_dist_.text = result_data["accPoint"].ToString();
@@ -235,10 +235,10 @@ public class RankingDlg : UIMenuSequence
                 is_my_data = true;
             }
 
-            GameObject rank_ = Instantiate(default_item_.gameObject, scroll_view_contents_);
-            RankDefaultItem sub = rank_.GetComponent<RankDefaultItem>();
-            sub.set_data(rank_str, nick_str, dist_str, country_str, is_my_data);
-            rank_list_.Add(rank_);
+            GameObject row = Instantiate(default_item_.gameObject, scroll_view_contents_);
+            RankDefaultItem item = row.GetComponent<RankDefaultItem>();
+            item.set_data(rank_str, nick_str, dist_str, country_str, is_my_data);
+            rank_list_.Add(row);
         }
     }
 }

@@ -298,21 +298,21 @@ public class SpinPopup : UIMenuSequence
             // The check runs at most every 0.5 seconds and stops once the run button is showing.
             System.TimeSpan cool_time = new System.TimeSpan(0, 0, SPIN_COOL_TIME);
 
-            System.TimeSpan remain_time = cool_time;
+            System.TimeSpan elapsed_time = cool_time;
 
             if (0L < last_spin_ticks_)
             {
-                remain_time = new System.TimeSpan(System.DateTime.Now.Ticks - last_spin_ticks_);
+                elapsed_time = new System.TimeSpan(System.DateTime.Now.Ticks - last_spin_ticks_);
 
-                System.TimeSpan will_time = cool_time - remain_time + new System.TimeSpan(System.TimeSpan.TicksPerSecond - 1);
+                System.TimeSpan remain_time = cool_time - elapsed_time + new System.TimeSpan(System.TimeSpan.TicksPerSecond - 1);
                 // A tick short of a second is added, so the time shows rounded up to the whole
                 // second: 00:00:01 during the final second, 00:11:00 with 10:59.4 left, 24:00:00 just
                 // after a spin.
-                txt_timer_.text = string.Format("{0:00}:{1:00}:{2:00}", (int)will_time.TotalHours, will_time.Minutes, will_time.Seconds);
+                txt_timer_.text = string.Format("{0:00}:{1:00}:{2:00}", (int)remain_time.TotalHours, remain_time.Minutes, remain_time.Seconds);
             }
 
             // Elapsed time since the last spin must reach the full 24 hours.
-            if (SPIN_COOL_TIME <= (int)remain_time.TotalSeconds)
+            if (SPIN_COOL_TIME <= (int)elapsed_time.TotalSeconds)
             {
                 run_btn_.gameObject.SetActive(true);
                 run_btn_.interactable = true;
@@ -375,11 +375,11 @@ public class SpinPopup : UIMenuSequence
         // within 5 degrees of that angle.
         float result_angle = (spin_result_ - 1) * SPIN_ANGLE;
 
-        float a_fangle = spin_rotate_node_.localEulerAngles.z - result_angle;
+        float angle_diff = spin_rotate_node_.localEulerAngles.z - result_angle;
 
         // After the wait, coin rewards play the flying-coin effect and close after 1.5 seconds,
         // while boat rewards unlock the boat and close right away.
-        if (0 != next_state_time_ && Time.realtimeSinceStartup > next_state_time_ && 5f > Mathf.Abs(a_fangle))
+        if (0 != next_state_time_ && Time.realtimeSinceStartup > next_state_time_ && 5f > Mathf.Abs(angle_diff))
         {
             if (0 < reward_gold_)
             {
@@ -411,7 +411,7 @@ public class SpinPopup : UIMenuSequence
                 on_button_close();
             }
         }
-        else if (0 == next_state_time_ && 5f > Mathf.Abs(a_fangle))
+        else if (0 == next_state_time_ && 5f > Mathf.Abs(angle_diff))
         {
             spin_.speed = 0f;
             spin_light_.Play(SPIN_ANI_IDLE);
@@ -468,20 +468,20 @@ public class SpinPopup : UIMenuSequence
             case 2:
                 {
                     int data_count = JsonDataMgr.inst_.boat_random_.JsonData_.Count;
-                    int Get = UnityEngine.Random.Range(0, data_count);
-                    reward_skin_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id((int)Get));
+                    int rand_index = UnityEngine.Random.Range(0, data_count);
+                    reward_skin_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id(rand_index));
                 }
                 break;
             case 5:
                 {
                     int data_count = JsonDataMgr.inst_.boat_random_.JsonData_.Count;
-                    int Get = UnityEngine.Random.Range(0, data_count);
-                    reward_skin_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id((int)Get));
+                    int rand_index = UnityEngine.Random.Range(0, data_count);
+                    reward_skin_.Add(JsonDataMgr.inst_.boat_random_.Getskin_id(rand_index));
                 }
                 break;
         }
 
-        int ing_reward_skin = 0;
+        int reward_skin_id = 0;
         string reward_type = string.Empty;
         // Coins and boats are mutually exclusive, since each slot sets only one of them.
         if (0 < reward_gold_)
@@ -498,12 +498,12 @@ public class SpinPopup : UIMenuSequence
         }
         else if (0 < reward_skin_.Count)
         {
-            ing_reward_skin = reward_skin_[0];
-            JsonDataMgr.inst_.game_.add_skin(ing_reward_skin);
+            reward_skin_id = reward_skin_[0];
+            JsonDataMgr.inst_.game_.add_skin(reward_skin_id);
             JsonDataMgr.inst_.game_.save_game_info();
             reward_type = "boat";
         }
-        Util.AppLog("daily_spin", "index", spin_result_, "reward", reward_type, "coin", (int)reward_gold_, "boat", ing_reward_skin);
+        Util.AppLog("daily_spin", "index", spin_result_, "reward", reward_type, "coin", (int)reward_gold_, "boat", reward_skin_id);
     }
 
     private void wait_complete()

@@ -22,7 +22,7 @@ public static class SystemMsg
 			} else if( false == is_first_game_center_logon_try_ ) {
 				// Past the first try the platform shows no sign-in page again, so the guide tells
 				// where to sign in.
-				InGameUIMgr.inst_.show_game_center_guide_( true );
+				InGameUIMgr.inst_.show_game_center_guide( true );
 			}
 
 			is_first_game_center_logon_try_ = false;

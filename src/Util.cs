@@ -22,8 +22,8 @@ public static class Util {
 		}
 
 		foreach (Transform trans in _target.transform) {
-			GameObject cached = find_game_object(trans.gameObject, _node_name);
-			if (null != cached) { return cached; }
+			GameObject found = find_game_object(trans.gameObject, _node_name);
+			if (null != found) { return found; }
 		}
 		return null;
 	}
@@ -362,10 +362,10 @@ public static class Util {
     }
 
 	public static string GetDisplayGoldBeginM(long _gold, bool _make_dollors = false) {
-		string _symbol = string.Empty;
-		string _money = string.Empty;
+		string symbol = string.Empty;
+		string money = string.Empty;
 		if (_gold < 0) {
-			_symbol = "-";
+			symbol = "-";
 			_gold *= -1;
 		}
 		string comma_str = Util.GetCommaNumber(_gold);
@@ -380,17 +380,17 @@ public static class Util {
 				appendix = "B";
 			}
 			// The decimal is always three digits and is never rounded.
-			_money = string.Format("{0}.{1}{2}", splited[0], splited[1], appendix);
+			money = string.Format("{0}.{1}{2}", splited[0], splited[1], appendix);
 		} else {
-			_money = comma_str;
+			money = comma_str;
 		}
 		if (_make_dollors) {
 			// The "G " prefix goes before the minus sign, for example "G -1.500M".
-			_money = string.Format("G {0}{1}", _symbol, _money);
+			money = string.Format("G {0}{1}", symbol, money);
 		} else {
-			_money = string.Format("{0}{1}", _symbol, _money);
+			money = string.Format("{0}{1}", symbol, money);
 		}
-		return _money;
+		return money;
 	}
 
 	public static string get_limit_nick(string _nick, int _limit) {
