@@ -132,7 +132,7 @@ public class CheatUI : MonoBehaviour
     }
     public void on_btn_level_up(int _lv)
     {
-        int level = this.user_.level + _lv; ;
+        int level = this.user_.level + _lv;
         if (0 > level) return;
         // A target above the number of level entries is ignored; a target equal to that count is
         // allowed.

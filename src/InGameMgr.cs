@@ -1002,8 +1002,7 @@ public class InGameMgr : MonoBehaviour {
             // checks reward skins for levels 0 and 1.
             for (int add_level = prev_level; user_info.level > add_level; add_level++) {
 
-                string lv_str = string.Format(@"lv{0}", add_level + 2);
-                string event_name = lv_str;
+                string event_name = string.Format(@"lv{0}", add_level + 2);
                 Dictionary<string, string> event_values = new Dictionary<string, string>();
                 event_values.Add(@"level", (add_level + 2).ToString());
                 AppsFlyer.trackRichEvent(event_name, event_values);
@@ -1062,7 +1061,7 @@ public class InGameMgr : MonoBehaviour {
 
         // Rank Update
         GOS_AppHelper.Instance.GPGS_AGC_GetUserNickName((_nick) => {
-            send_to_rank_api(SystemInfo.deviceUniqueIdentifier, GOS_AppHelper.Instance.GOS_Nickname, (float)_best_dist);
+            send_to_rank_api(SystemInfo.deviceUniqueIdentifier, GOS_AppHelper.Instance.GOS_Nickname, _best_dist);
         });
     }
 

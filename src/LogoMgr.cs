@@ -84,7 +84,6 @@ public class LogoMgr : MonoBehaviour
         {
             float ch = (app_bottom - safe_top) / 2;
 
-            float adjust_height = contents_.rect.height;
             contents_.anchoredPosition = new Vector2(contents_.anchoredPosition.x, contents_.anchoredPosition.y + ch);
             contents_.sizeDelta = new Vector2(0, -(app_bottom + safe_top));
         }

@@ -15,8 +15,7 @@ public class NoticeDlg : UIMenuSequence
         this.gameObject.SetActive(true);
 
         // Messages carry a literal backslash-n, which becomes a real line break here.
-        string temp_str = _msg.Replace("\\n", "\n");
-        this.txt_notice_.text = temp_str;
+        this.txt_notice_.text = _msg.Replace("\\n", "\n");
         this.chk_not_next_.isOn = false;
     }
 

@@ -156,7 +156,7 @@ public class TopPannelUI : MonoBehaviour {
     float get_rotate_z_by_x_fill(float _x_fill)
     {
         // Maps fill 0..1 to a rotation of +13.7°..-13.7°. E.g. a fill of 0.5 gives 0°.
-        float rotate = (1f - _x_fill) * (ROTATE_Z_MIN_MAX * 2f); ;
+        float rotate = (1f - _x_fill) * (ROTATE_Z_MIN_MAX * 2f);
         return rotate - ROTATE_Z_MIN_MAX;
     }
 }

@@ -166,9 +166,8 @@ public static class Util {
 		int invalid = -1;
 		// Both outputs start as -1, which is not a named result. They keep it when _p1 is known
 		// but _p2 is not.
-		eRPSResult r1 = (eRPSResult)invalid;
+		_r1 = (eRPSResult)invalid;
         _r2 = (eRPSResult)invalid;
-		_r1 = r1;
 
 		switch (_p1) {
 
